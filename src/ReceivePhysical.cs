@@ -1,0 +1,25 @@
+using UnityEngine;
+using FenriNex;
+
+public class ReceivePhysical : MonoBehaviour
+{
+    public void Close()
+    {
+        gameObject.SetActive(false);
+    }
+
+    public void Receive()
+    {
+        AdRewardVideo adRewardVideo;
+        adRewardVideo = new AdRewardVideo();
+        // Adds 20 stamina when the callback runs. The label always shows a fixed "/ 60" after the
+        // value.
+        adRewardVideo.LoadAndPlay(Globe.UserId, "reward1", delegate (bool isSuccess)
+        {
+            SettingUtility.SetUserPhysical(SettingUtility.GetUserPhysical() + 20);
+            MenuForm.Instance.physical.text = SettingUtility.GetUserPhysical().ToString()+ "/ 60";
+            Close();
+        });
+
+    }
+}
