@@ -268,7 +268,7 @@ namespace FenriNex
             /// <summary>
             /// 角色等级
             /// </summary>
-            public const string PlayerLv = "Setting.PlayerLv";
+            public const string PlayerLv = "Setting.PlayerLv{0}";
             /// <summary>
             /// 角色类型
             /// </summary>

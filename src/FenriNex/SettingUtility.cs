@@ -340,8 +340,6 @@ namespace FenriNex
                 string str = FenriNex.Utils.IntList2String(playerLearnedList, ',');
                 GameEntry.Setting.SetString(Constant.Setting.PlayerLearned, str);
             }
-            // The `PlayerLv` constant has no `{0}` placeholder, so every player id formats to the
-            // same key.
             GameEntry.Setting.SetInt(Utility.Text.Format(Constant.Setting.PlayerLv, playerId), level);
             GameEntry.Setting.Save();
         }
