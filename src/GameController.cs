@@ -162,7 +162,7 @@ public class GameController : MonoBehaviour
             }
             player.state.SetAnimation(0, LevelRoundCfg.Angle, false).Complete += delegate
             {
-                GameEntry.UI.OpenUIForm(UIFormId.GameForm);
+                GameEntry.UI.OpenUIForm(UIFormId.GameWinForm);
             };
         };
     }
