@@ -1,0 +1,238 @@
+// Stand-in for DOTween's shortcut and setting extensions: the tweens of transforms and canvas groups, and the chained settings.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace DG.Tweening
+{
+    public static class ShortcutExtensions
+    {
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        {
+            return new Tweener(target, duration, () =>
+            {
+                Vector3 from = target.position;
+                return e => target.position = Snap(from + (endValue - from) * e, snapping);
+            });
+        }
+
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration)
+        {
+            return new Tweener(target, duration, () =>
+            {
+                float from = target.position.y;
+                return e =>
+                {
+                    Vector3 p = target.position;
+                    p.y = from + (endValue - from) * e;
+                    target.position = p;
+                };
+            });
+        }
+
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        {
+            return new Tweener(target, duration, () =>
+            {
+                float from = target.localPosition.x;
+                return e =>
+                {
+                    Vector3 p = target.localPosition;
+                    p.x = from + (endValue - from) * e;
+                    target.localPosition = Snap(p, snapping);
+                };
+            });
+        }
+
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
+        {
+            return new Tweener(target, duration, () =>
+            {
+                float from = target.localPosition.y;
+                return e =>
+                {
+                    Vector3 p = target.localPosition;
+                    p.y = from + (endValue - from) * e;
+                    target.localPosition = p;
+                };
+            });
+        }
+
+        public static Tweener DOScaleY(this Transform target, float endValue, float duration)
+        {
+            return new Tweener(target, duration, () =>
+            {
+                float from = target.localScale.y;
+                return e =>
+                {
+                    Vector3 s = target.localScale;
+                    s.y = from + (endValue - from) * e;
+                    target.localScale = s;
+                };
+            });
+        }
+
+        /// <summary>
+        /// Moves by byValue in all, adding each frame's step to the position, so other moves of the
+        /// same transform add up with it.
+        /// </summary>
+        public static Tweener DOBlendableLocalMoveBy(this Transform target, Vector3 byValue, float duration)
+        {
+            return new Tweener(target, duration, () =>
+            {
+                Vector3 done = Vector3.zero;
+                return e =>
+                {
+                    Vector3 now = byValue * e;
+                    target.localPosition = target.localPosition + (now - done);
+                    done = now;
+                };
+            });
+        }
+
+        public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
+        {
+            return new Tweener(target, duration, () =>
+            {
+                float from = target.alpha;
+                return e => target.alpha = from + (endValue - from) * e;
+            });
+        }
+
+        /// <summary>
+        /// Moves at constant speed along the path from the current position through the points:
+        /// straight lines (Linear) or a Catmull-Rom curve cut into `resolution` pieces per point.
+        /// OnWaypointChange gets the index in `path` of each point passed, except the last one,
+        /// where the tween completes. Only 3D paths exist here, and no gizmos are drawn.
+        /// </summary>
+        public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear,
+            PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
+        {
+            Tweener tween = null;
+            tween = new Tweener(target, duration, () =>
+            {
+                var points = new List<Vector3> { target.position };
+                points.AddRange(path);
+                var samples = new List<Vector3> { points[0] };
+                var waypointSample = new int[path.Length];
+                int steps = pathType == PathType.CatmullRom ? Math.Max(1, resolution) : 1;
+                for (int i = 1; i < points.Count; i++)
+                {
+                    for (int s = 1; s <= steps; s++)
+                    {
+                        samples.Add(s == steps ? points[i] : CatmullRom(points, i - 1, (float)s / steps));
+                    }
+                    waypointSample[i - 1] = samples.Count - 1;
+                }
+                var lengths = new float[samples.Count];
+                for (int i = 1; i < samples.Count; i++)
+                {
+                    lengths[i] = lengths[i - 1] + Vector3.Distance(samples[i - 1], samples[i]);
+                }
+                int passed = -1;
+                return e =>
+                {
+                    if (samples.Count < 2)
+                    {
+                        return;
+                    }
+                    float d = Mathf.Clamp(e, 0f, 1f) * lengths[lengths.Length - 1];
+                    int k = 1;
+                    while (k < samples.Count - 1 && lengths[k] < d)
+                    {
+                        k++;
+                    }
+                    float piece = lengths[k] - lengths[k - 1];
+                    float f = piece > 0f ? (d - lengths[k - 1]) / piece : 1f;
+                    target.position = samples[k - 1] + (samples[k] - samples[k - 1]) * f;
+                    while (passed + 1 < path.Length - 1 && lengths[waypointSample[passed + 1]] <= d)
+                    {
+                        passed++;
+                        if (tween.onWaypointChange != null)
+                        {
+                            int index = passed;
+                            Tween.Call(() => tween.onWaypointChange(index));
+                        }
+                    }
+                };
+            });
+            return tween;
+        }
+
+        public static int DOKill(this Component target)
+        {
+            return DOTween.ForTarget(target, t => t.isKilled = true);
+        }
+
+        public static int DOPause(this Component target)
+        {
+            return DOTween.ForTarget(target, t => t.isPlaying = false);
+        }
+
+        public static int DOPlay(this Component target)
+        {
+            return DOTween.ForTarget(target, t => t.isPlaying = true);
+        }
+
+        static Vector3 Snap(Vector3 v, bool snapping)
+        {
+            return snapping ? new Vector3((float)Math.Round(v.x), (float)Math.Round(v.y), (float)Math.Round(v.z)) : v;
+        }
+
+        /// <summary>
+        /// The point at t of the curve piece from points[i] to points[i + 1]; the end points stand
+        /// in for their missing neighbours.
+        /// </summary>
+        static Vector3 CatmullRom(List<Vector3> points, int i, float t)
+        {
+            Vector3 p0 = points[Math.Max(i - 1, 0)];
+            Vector3 p1 = points[i];
+            Vector3 p2 = points[i + 1];
+            Vector3 p3 = points[Math.Min(i + 2, points.Count - 1)];
+            return new Vector3(CatmullRom(p0.x, p1.x, p2.x, p3.x, t), CatmullRom(p0.y, p1.y, p2.y, p3.y, t),
+                CatmullRom(p0.z, p1.z, p2.z, p3.z, t));
+        }
+
+        static float CatmullRom(float a, float b, float c, float d, float t)
+        {
+            return 0.5f * (2f * b + (c - a) * t + (2f * a - 5f * b + 4f * c - d) * t * t + (3f * b - a - 3f * c + d) * t * t * t);
+        }
+    }
+
+    public static class TweenSettingsExtensions
+    {
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween
+        {
+            t.ease = ease;
+            return t;
+        }
+
+        public static T SetDelay<T>(this T t, float delay) where T : Tween
+        {
+            t.delay = delay;
+            return t;
+        }
+
+        /// <summary>
+        /// loops -1 repeats forever.
+        /// </summary>
+        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
+        {
+            t.loops = loops;
+            t.loopType = loopType;
+            return t;
+        }
+
+        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
+        {
+            t.onComplete = action;
+            return t;
+        }
+
+        public static Tweener OnWaypointChange(this Tweener t, Action<int> action)
+        {
+            t.onWaypointChange = action;
+            return t;
+        }
+    }
+}
