@@ -29,7 +29,7 @@ public class BossJoint : MonoBehaviour
             GameController.Instance.stateNow = GameState.Stop;
             CameraFollow.Instance.transform.DOPause();
             Player.Instance.PlayAnim("die",false,()=> {
-                GameEntry.UI.OpenUIForm(UIFormId.WinForm);
+                GameEntry.UI.OpenUIForm(UIFormId.GameLoseForm);
             });
         }
     }

@@ -93,7 +93,7 @@ public class Enemy : PlayerBase
             GameController.Instance.stateNow = GameState.Stop;
             CameraFollow.Instance.transform.DOPause();
             Player.Instance.PlayAnim("die", false, () => {
-                GameEntry.UI.OpenUIForm(UIFormId.WinForm);
+                GameEntry.UI.OpenUIForm(UIFormId.GameLoseForm);
             });
         }
     }

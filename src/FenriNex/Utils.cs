@@ -316,7 +316,7 @@ namespace FenriNex
             // Reached only when the total is 0 or below. In that case it falls back to index 0.
             return 0;
         }
-        public static DRPlayerAnim RandPlayerAnim(List<DRPlayerAnim> listPlayerAnim)
+        public static DRPlayerAnim RandPlayerAnim(this List<DRPlayerAnim> listPlayerAnim)
         {
             float total = 0;
             foreach (var item in listPlayerAnim)
