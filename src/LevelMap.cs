@@ -27,6 +27,7 @@ public class LevelMap : MonoBehaviour
         {
             ij +=1;
             scrollContentTrans.GetChild(i - 1).Find("Text").GetComponent<Text>().text = i.ToString();
+            scrollContentTrans.GetChild(i - 1).GetChild(1).GetComponent<Button>().onClick.RemoveAllListeners();
             if (i < CurrentLevel)
             {
                 scrollContentTrans.GetChild(i - 1).GetChild(1).gameObject.SetActive(true);
