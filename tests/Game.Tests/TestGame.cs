@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using FenriNex;
 using GameServer;
-using LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -16,17 +15,19 @@ namespace Game.Tests
         private static ApiServer server;
 
         /// <summary>
-        /// The server stand-in listens on the port of BuildInfo's ApiUrl, once for the whole run.
+        /// The server stand-in, on a free loopback port, once for the whole run.
         /// </summary>
-        public static void StartServer()
+        public static ApiServer Server
         {
-            if (server != null)
+            get
             {
-                return;
+                if (server == null)
+                {
+                    server = new ApiServer(0);
+                    server.Start();
+                }
+                return server;
             }
-            string buildInfo = File.ReadAllText(Path.Combine(Engine.ProjectRoot, "Assets/GameMain/Configs/BuildInfo.txt"));
-            server = new ApiServer(new Uri(JsonMapper.ToObject(buildInfo)["ApiUrl"].ToString()).Port);
-            server.Start();
         }
 
         /// <summary>
@@ -54,8 +55,9 @@ namespace Game.Tests
             {
                 Engine.Reset();
             }
-            StartServer();
             UnityEngine.Object.Instantiate(Engine.LoadView("Assets/GameMain/Launcher.prefab"));
+            // The launcher has read BuildInfo; its first request goes out on the next frame.
+            GameEntry.BuiltinData.BuildInfo.ApiUrl = Server.BaseUrl + "api/";
             Assert.True(RunUntil(() => GameEntry.UI.HasUIForm("Assets/GameMain/UI/UIForms/MenuForm.prefab") && MenuForm.Instance != null), "the menu never opened");
             Engine.Step();
             return MenuForm.Instance;
