@@ -1,0 +1,85 @@
+// Ads and analytics: reward video and banner through the server's reply and the SDK stand-ins, the failure toast, analytics events.
+using System;
+using System.Collections.Generic;
+using FenriNex;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class AdTests : IDisposable
+    {
+        private readonly List<string> log = new List<string>();
+
+        public AdTests()
+        {
+            Application.logMessageReceived += Listen;
+        }
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= Listen;
+        }
+
+        private void Listen(string line, string stackTrace, LogType type)
+        {
+            log.Add(line);
+        }
+
+        [Fact]
+        public void ReceiveAddsTwentyStaminaAfterTheRewardVideo()
+        {
+            TestGame.StartToMenu();
+            SettingUtility.SetUserPhysical(30);
+            Assert.True(TestGame.Click("UI/Default/MenuForm/Top/StaminaButton"));
+            Assert.True(TestGame.Click("UI/Default/MenuForm/ReceivePhysical/ReceiveButton"));
+
+            Assert.True(TestGame.RunUntil(() => SettingUtility.GetUserPhysical() == 50, 2f));
+            Assert.Contains("[CSJ] reward video shown csj-reward1 user " + Globe.UserId, log);
+            string screen = Engine.Screen();
+            Assert.Contains("UI/Default/MenuForm/Top/Stamina  \"50/ 60\"", screen);
+            Assert.DoesNotContain("MenuForm/ReceivePhysical/", screen);
+        }
+
+        [Fact]
+        public void AnAdTheServerDoesNotKnowShowsTheFailureToast()
+        {
+            TestGame.StartToMenu();
+            bool? rewarded = null;
+            new AdRewardVideo().LoadAndPlay(Globe.UserId, "unknown", ok => rewarded = ok);
+
+            Assert.True(TestGame.RunUntil(() => rewarded.HasValue, 2f));
+            Assert.False(rewarded.Value);
+            Assert.Contains("\"视频获取失败，请稍后再试\"", Engine.Screen());
+            Assert.DoesNotContain(log, l => l.StartsWith("[CSJ]") || l.StartsWith("[GDT] reward"));
+        }
+
+        [Fact]
+        public void ABannerIsShownAtTheServersSizeThenClosed()
+        {
+            TestGame.StartToMenu();
+            AdBanner banner = new GameObject("Banner").AddComponent<AdBanner>();
+            banner.AdName = "banner1";
+            Engine.Step();
+
+            banner.LoadAndShowBanner();
+            Assert.True(TestGame.RunUntil(() => log.Contains("[CSJ] banner shown csj-banner1 600x90"), 2f));
+            banner.CloseBannerAdView();
+            Assert.Contains("[CSJ] banner closed csj-banner1", log);
+        }
+
+        [Fact]
+        public void PagesLevelsAndPausesReachTheAnalytics()
+        {
+            TestGame.StartToMenu();
+            Assert.Contains("[Umeng] PageBegin Menu", log);
+
+            DataLog.Instance.StartLevel(3);
+            Assert.Contains("[Umeng] StartLevel level3", log);
+
+            Engine.SetPause(true);
+            Engine.SetPause(false);
+            Assert.Equal(new[] { "[Umeng] onPause", "[Umeng] onResume" }, log.FindAll(l => l.StartsWith("[Umeng] on")));
+        }
+    }
+}
