@@ -39,6 +39,7 @@ public class Enemy : PlayerBase
         coinNum = (int)(dREnemy.KillCoin * GameController.Instance.LevelRoundCfg.CoinCoefficient);
         speed = dREnemy.RunSpeed;
         hpText.gameObject.SetActive(true);
+        transform.Find("Shadow").gameObject.SetActive(true);
         // The direction is fixed at spawn and only re-aimed on hitting a wall, so enemies do not
         // home in continuously.
         target = Player.Instance.transform.position - transform.position;
