@@ -123,6 +123,7 @@ namespace Game.Tests
             Assert.True(TestGame.RunUntil(() => pickup == null, 2f));
             Assert.Equal(7, Player.Instance.weapenNum);
             Assert.True(Player.Instance.transform.Find("Outer/Blade7").gameObject.activeSelf);
+            Assert.True(TestGame.RunUntil(() => Player.Instance.transform.Find("Outer/Blade7").GetComponent<SpriteRenderer>().sprite?.name == "weapon1", 1f));
 
             // Nine at most.
             Player.Instance.weapenNum = 9;
