@@ -16,7 +16,8 @@ public static class Program
         Step();
 
         string line;
-        while ((line = Console.ReadLine()) != null)
+        // The game may quit by itself (Application.Quit); then the host stops too.
+        while (!Engine.HasQuit && (line = Console.ReadLine()) != null)
         {
             line = line.Trim();
             int space = line.IndexOf(' ');
@@ -60,7 +61,7 @@ public static class Program
                     break;
             }
         }
-        Engine.Quit();
+        Application.Quit();
     }
 
     private static void Step()

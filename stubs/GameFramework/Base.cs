@@ -9,8 +9,6 @@ namespace UnityGameFramework.Runtime
 {
     public enum ShutdownType
     {
-        None = 0,
-        Restart,
         Quit,
     }
 

@@ -45,11 +45,6 @@ namespace UnityGameFramework.Runtime
             return value;
         }
 
-        public int GetInt(string configName)
-        {
-            return int.Parse(GetString(configName), NumberStyles.Integer, CultureInfo.InvariantCulture);
-        }
-
         public float GetFloat(string configName)
         {
             return float.Parse(GetString(configName), NumberStyles.Float, CultureInfo.InvariantCulture);

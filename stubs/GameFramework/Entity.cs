@@ -20,7 +20,7 @@ namespace UnityGameFramework.Runtime
 
     public sealed class Entity : MonoBehaviour
     {
-        public int Id { get; private set; }
+        public int Id { get; }
     }
 
     public abstract class EntityLogic : MonoBehaviour

@@ -76,15 +76,6 @@ namespace UnityGameFramework.Runtime
             m_Events.Enqueue(new KeyValuePair<object, GameEventArgs>(sender, e));
         }
 
-        public void FireNow(object sender, GameEventArgs e)
-        {
-            if (e == null)
-            {
-                throw new GameFrameworkException("Event is invalid.");
-            }
-            HandleEvent(sender, e);
-        }
-
         private void Update()
         {
             // Events fired by the handlers below wait for the next Update.

@@ -18,10 +18,7 @@ namespace GameFramework
     {
         public EnumDescriptionAttribute(string description)
         {
-            Description = description;
         }
-
-        public string Description { get; private set; }
     }
 
     public static class Utility

@@ -20,9 +20,7 @@ namespace GameFramework.Resource
 
     public enum LoadResourceStatus
     {
-        Success = 0,
         NotExist,
-        TypeError,
     }
 
     public delegate void LoadAssetSuccessCallback(string assetName, object asset, float duration, object userData);

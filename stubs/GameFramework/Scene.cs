@@ -66,7 +66,7 @@ namespace UnityGameFramework.Runtime
             m_LoadingSceneAssetNames.Add(sceneAssetName);
             m_Queue.Add(() =>
             {
-                FireEvent(new LoadSceneUpdateEventArgs(sceneAssetName, 1f, userData));
+                FireEvent(new LoadSceneUpdateEventArgs(1f, userData));
                 SceneManager.LoadScene(sceneName, LoadSceneMode.Additive);
                 m_LoadingSceneAssetNames.Remove(sceneAssetName);
                 m_LoadedSceneAssetNames.Add(sceneAssetName);
@@ -126,14 +126,12 @@ namespace UnityGameFramework.Runtime
 
     public sealed class LoadSceneUpdateEventArgs : FrameworkEventArgs<LoadSceneUpdateEventArgs>
     {
-        public LoadSceneUpdateEventArgs(string sceneAssetName, float progress, object userData)
+        public LoadSceneUpdateEventArgs(float progress, object userData)
         {
-            SceneAssetName = sceneAssetName;
             Progress = progress;
             UserData = userData;
         }
 
-        public string SceneAssetName { get; private set; }
         public float Progress { get; private set; }
         public object UserData { get; private set; }
     }
@@ -143,7 +141,7 @@ namespace UnityGameFramework.Runtime
     /// </summary>
     public sealed class LoadSceneDependencyAssetEventArgs : FrameworkEventArgs<LoadSceneDependencyAssetEventArgs>
     {
-        public object UserData { get; private set; }
+        public object UserData { get; }
     }
 
     public sealed class UnloadSceneSuccessEventArgs : FrameworkEventArgs<UnloadSceneSuccessEventArgs>

@@ -90,7 +90,7 @@ namespace UnityGameFramework.Runtime
                     return;
                 }
                 UIForm uiForm = instance.AddComponent<UIForm>();
-                uiForm.Init(serialId, uiFormAssetName, uiGroup, pauseCoveredUIForm, logic);
+                uiForm.Init(uiFormAssetName, uiGroup, pauseCoveredUIForm, logic);
                 logic.InternalInit(uiForm, userData);
                 uiGroup.Add(uiForm);
                 logic.InternalOpen(userData);
@@ -127,27 +127,6 @@ namespace UnityGameFramework.Runtime
                 }
             }
             return null;
-        }
-
-        /// <summary>
-        /// A form still loading is dropped when it arrives.
-        /// </summary>
-        public void CloseUIForm(int serialId)
-        {
-            if (m_UIFormsBeingLoaded.Remove(serialId))
-            {
-                return;
-            }
-            foreach (UIGroup uiGroup in m_UIGroups)
-            {
-                UIForm uiForm = uiGroup.Forms.Find(f => f.SerialId == serialId);
-                if (uiForm != null)
-                {
-                    CloseUIForm(uiForm);
-                    return;
-                }
-            }
-            throw new GameFrameworkException(string.Format("Can not find UI form '{0}'.", serialId.ToString()));
         }
 
         /// <summary>
@@ -239,7 +218,6 @@ namespace UnityGameFramework.Runtime
 
     public sealed class UIForm : MonoBehaviour
     {
-        public int SerialId { get; private set; }
         public string UIFormAssetName { get; private set; }
         public UIGroup UIGroup { get; private set; }
         public bool PauseCoveredUIForm { get; private set; }
@@ -247,9 +225,8 @@ namespace UnityGameFramework.Runtime
         internal bool Paused;
         private bool m_Covered;
 
-        internal void Init(int serialId, string uiFormAssetName, UIGroup uiGroup, bool pauseCoveredUIForm, UIFormLogic logic)
+        internal void Init(string uiFormAssetName, UIGroup uiGroup, bool pauseCoveredUIForm, UIFormLogic logic)
         {
-            SerialId = serialId;
             UIFormAssetName = uiFormAssetName;
             UIGroup = uiGroup;
             PauseCoveredUIForm = pauseCoveredUIForm;
@@ -322,8 +299,6 @@ namespace UnityGameFramework.Runtime
             }
         }
 
-        public Transform CachedTransform { get; private set; }
-
         protected virtual void OnInit(object userData)
         {
         }
@@ -366,7 +341,6 @@ namespace UnityGameFramework.Runtime
         internal void InternalInit(UIForm uiForm, object userData)
         {
             UIForm = uiForm;
-            CachedTransform = transform;
             OnInit(userData);
         }
 

@@ -63,7 +63,6 @@ namespace UnityEngine
             Time.s_Frame = 0;
             Time.timeScale = 1f;
             Random.InitState(0);
-            Input.Reset();
             HasQuit = false;
         }
 
@@ -73,7 +72,6 @@ namespace UnityEngine
             Time.s_Frame++;
             Time.s_Time += Time.deltaTime;
             Time.s_UnscaledTime += FrameStep;
-            Input.NextFrame();
             s_Behaviours.RemoveAll(b => b.m_Destroyed);
             for (bool started = true; started; )
             {

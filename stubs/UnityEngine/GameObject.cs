@@ -166,10 +166,10 @@ namespace UnityEngine
             return null;
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
+        public T GetComponentInChildren<T>()
         {
             List<T> list = new List<T>();
-            Collect(this, typeof(T), includeInactive, list);
+            Collect(this, typeof(T), false, list);
             return list.Count > 0 ? list[0] : default(T);
         }
 

@@ -48,11 +48,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object o)
-        {
-            return !IsNull(o);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Clone(original);

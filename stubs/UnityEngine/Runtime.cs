@@ -21,40 +21,17 @@ namespace UnityEngine
 
     public static class Input
     {
-        private static bool[] s_Down = new bool[3], s_Up = new bool[3], s_NextDown = new bool[3], s_NextUp = new bool[3];
-
-        // Settable by tests and the host: the pointer in screen pixels.
-        public static Vector3 mousePosition { get; set; }
+        // No pointer device is attached: no button goes down or up, and the pointer stays at the origin.
+        public static Vector3 mousePosition { get { return Vector3.zero; } }
 
         public static bool GetMouseButtonDown(int button)
         {
-            return s_Down[button];
+            return false;
         }
 
         public static bool GetMouseButtonUp(int button)
         {
-            return s_Up[button];
-        }
-
-        // Test hook: the press (or release) is seen by GetMouseButtonDown (Up) during the next frame only.
-        public static void SetMouseButton(int button, bool pressed)
-        {
-            (pressed ? s_NextDown : s_NextUp)[button] = true;
-        }
-
-        internal static void NextFrame()
-        {
-            s_Down = s_NextDown;
-            s_Up = s_NextUp;
-            s_NextDown = new bool[3];
-            s_NextUp = new bool[3];
-        }
-
-        internal static void Reset()
-        {
-            NextFrame();
-            NextFrame();
-            mousePosition = Vector3.zero;
+            return false;
         }
     }
 
@@ -70,8 +47,6 @@ namespace UnityEngine
 
     public enum NetworkReachability
     {
-        NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2,
     }
 
@@ -91,7 +66,6 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
 
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isEditor { get { return false; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
         // GAME_DATA_DIR when set, else ProjectRoot/data; made if missing.
