@@ -111,7 +111,11 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        public static string deviceUniqueIdentifier { get { return "0f6d2c81a4b94e3c9d57e2a6b1c8f403"; } }
+        // This machine stands for the device: its name's hash, as 32 hex digits.
+        public static string deviceUniqueIdentifier
+        {
+            get { return Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName))).ToLowerInvariant(); }
+        }
     }
 
     // A portrait phone screen, in pixels.
