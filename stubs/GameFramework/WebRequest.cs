@@ -95,7 +95,7 @@ namespace UnityGameFramework.Runtime
             {
                 errorMessage = exception.Message;
             }
-            FireEvent(new WebRequestFailureEventArgs(errorMessage, request.UserData));
+            FireEvent(new WebRequestFailureEventArgs(request.SerialId, errorMessage, request.UserData));
         }
     }
 
@@ -121,12 +121,14 @@ namespace UnityGameFramework.Runtime
 
     public sealed class WebRequestFailureEventArgs : FrameworkEventArgs<WebRequestFailureEventArgs>
     {
-        public WebRequestFailureEventArgs(string errorMessage, object userData)
+        public WebRequestFailureEventArgs(int serialId, string errorMessage, object userData)
         {
+            SerialId = serialId;
             ErrorMessage = errorMessage;
             UserData = userData;
         }
 
+        public int SerialId { get; private set; }
         public string ErrorMessage { get; private set; }
         public object UserData { get; private set; }
     }
