@@ -35,7 +35,8 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// The runner is made on first use, on an object that outlives scene changes.
+        /// The runner is made on first use, on an object that outlives scene changes; once
+        /// destroyed (Engine.Reset) it compares equal to null and a new one is made.
         /// </summary>
         internal static void Add(Tween tween)
         {
@@ -70,14 +71,6 @@ namespace DG.Tweening
             found.ForEach(action);
             return found.Count;
         }
-
-        internal static void Forget(DOTweenRunner dead)
-        {
-            if (runner == dead)
-            {
-                runner = null;
-            }
-        }
     }
 
     class DOTweenRunner : MonoBehaviour
@@ -97,15 +90,10 @@ namespace DG.Tweening
                 catch (Exception e)
                 {
                     tween.isKilled = true;
-                    Debug.LogError(e.ToString());
+                    Debug.LogException(e);
                 }
             }
             tweens.RemoveAll(t => t.isKilled);
-        }
-
-        void OnDestroy()
-        {
-            DOTween.Forget(this);
         }
     }
 }

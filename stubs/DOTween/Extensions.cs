@@ -7,69 +7,39 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
+        /// <summary>
+        /// snapping is not simulated (no caller sets it true).
+        /// </summary>
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
             return new Tweener(target, duration, () =>
             {
                 Vector3 from = target.position;
-                return e => target.position = Snap(from + (endValue - from) * e, snapping);
+                return e => target.position = Vector3.LerpUnclamped(from, endValue, e);
             });
         }
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float from = target.position.y;
-                return e =>
-                {
-                    Vector3 p = target.position;
-                    p.y = from + (endValue - from) * e;
-                    target.position = p;
-                };
-            });
+            return DOAxis(target, () => target.position, v => target.position = v, 1, endValue, duration);
         }
 
+        /// <summary>
+        /// snapping is not simulated (no caller sets it true).
+        /// </summary>
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float from = target.localPosition.x;
-                return e =>
-                {
-                    Vector3 p = target.localPosition;
-                    p.x = from + (endValue - from) * e;
-                    target.localPosition = Snap(p, snapping);
-                };
-            });
+            return DOAxis(target, () => target.localPosition, v => target.localPosition = v, 0, endValue, duration);
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float from = target.localPosition.y;
-                return e =>
-                {
-                    Vector3 p = target.localPosition;
-                    p.y = from + (endValue - from) * e;
-                    target.localPosition = p;
-                };
-            });
+            return DOAxis(target, () => target.localPosition, v => target.localPosition = v, 1, endValue, duration);
         }
 
         public static Tweener DOScaleY(this Transform target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float from = target.localScale.y;
-                return e =>
-                {
-                    Vector3 s = target.localScale;
-                    s.y = from + (endValue - from) * e;
-                    target.localScale = s;
-                };
-            });
+            return DOAxis(target, () => target.localScale, v => target.localScale = v, 1, endValue, duration);
         }
 
         /// <summary>
@@ -144,7 +114,7 @@ namespace DG.Tweening
                     }
                     float piece = lengths[k] - lengths[k - 1];
                     float f = piece > 0f ? (d - lengths[k - 1]) / piece : 1f;
-                    target.position = samples[k - 1] + (samples[k] - samples[k - 1]) * f;
+                    target.position = Vector3.LerpUnclamped(samples[k - 1], samples[k], f);
                     while (passed + 1 < path.Length - 1 && lengths[waypointSample[passed + 1]] <= d)
                     {
                         passed++;
@@ -174,9 +144,30 @@ namespace DG.Tweening
             return DOTween.ForTarget(target, t => t.isPlaying = true);
         }
 
-        static Vector3 Snap(Vector3 v, bool snapping)
+        /// <summary>
+        /// Tweens one axis (0 x, 1 y) of a transform's vector from its value when the tween starts;
+        /// the other axes keep whatever they hold each frame.
+        /// </summary>
+        static Tweener DOAxis(Transform target, Func<Vector3> get, Action<Vector3> set, int axis, float endValue, float duration)
         {
-            return snapping ? new Vector3((float)Math.Round(v.x), (float)Math.Round(v.y), (float)Math.Round(v.z)) : v;
+            return new Tweener(target, duration, () =>
+            {
+                float from = axis == 0 ? get().x : get().y;
+                return e =>
+                {
+                    Vector3 v = get();
+                    float value = from + (endValue - from) * e;
+                    if (axis == 0)
+                    {
+                        v.x = value;
+                    }
+                    else
+                    {
+                        v.y = value;
+                    }
+                    set(v);
+                };
+            });
         }
 
         /// <summary>

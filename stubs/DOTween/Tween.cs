@@ -140,7 +140,7 @@ namespace DG.Tweening
             }
             catch (Exception e)
             {
-                Debug.LogError(e.ToString());
+                Debug.LogException(e);
             }
         }
     }
@@ -188,13 +188,13 @@ namespace DG.Tweening
 
     /// <summary>
     /// Tweens placed one after the other; each starts when the sequence reaches it. A sequence
-    /// stops with the target of any of its tweens.
+    /// stops with the target of any of its tweens. The appended tweens' own OnComplete is not
+    /// called (no caller sets one).
     /// </summary>
     public sealed class Sequence : Tween
     {
         readonly List<Tween> tweens = new List<Tween>();
         readonly List<float> startTimes = new List<float>();
-        readonly List<bool> completed = new List<bool>();
 
         internal Sequence()
         {
@@ -206,7 +206,6 @@ namespace DG.Tweening
             DOTween.Remove(tween);
             tweens.Add(tween);
             startTimes.Add(duration);
-            completed.Add(false);
             duration += tween.FullDuration;
             return this;
         }
@@ -227,12 +226,6 @@ namespace DG.Tweening
                     continue;
                 }
                 tween.Goto(Math.Max(0f, local));
-                bool done = local >= tween.FullDuration;
-                if (done && !completed[i])
-                {
-                    Call(tween.onComplete);
-                }
-                completed[i] = done;
             }
         }
 

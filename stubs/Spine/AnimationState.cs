@@ -13,17 +13,15 @@ namespace Spine
     {
         internal readonly string animationName;
         internal readonly bool loop;
-        internal readonly float delay;
         internal float time;
         internal int completions;
 
         public event TrackEntryDelegate Complete;
 
-        internal TrackEntry(string animationName, bool loop, float delay)
+        internal TrackEntry(string animationName, bool loop)
         {
             this.animationName = animationName;
             this.loop = loop;
-            this.delay = delay;
         }
 
         internal void OnComplete()
@@ -60,22 +58,21 @@ namespace Spine
         {
             var track = GetTrack(trackIndex);
             track.queue.Clear();
-            track.current = new TrackEntry(animationName, loop, 0f);
+            track.current = new TrackEntry(animationName, loop);
             return track.current;
         }
 
         /// <summary>
-        /// Queues the animation after the track's last one: with delay &lt;= 0 it starts when the one
-        /// before it completes (a looping one at the end of its loop), else delay seconds after
-        /// the one before it started. On an empty track it starts after the delay.
+        /// Queues the animation after the track's last one: it starts when the one before it
+        /// completes (a looping one at the end of its loop), at once on an empty track. The delay
+        /// is not simulated (callers pass 0).
         /// </summary>
         public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
         {
             var track = GetTrack(trackIndex);
-            var entry = new TrackEntry(animationName, loop, delay);
+            var entry = new TrackEntry(animationName, loop);
             if (track.current == null)
             {
-                entry.time = -System.Math.Max(delay, 0f);
                 track.current = entry;
             }
             else
@@ -91,7 +88,7 @@ namespace Spine
         internal string GetCurrentName(int trackIndex)
         {
             Track track;
-            return tracks.TryGetValue(trackIndex, out track) && track.current != null && track.current.time >= 0f
+            return tracks.TryGetValue(trackIndex, out track) && track.current != null
                 ? track.current.animationName : null;
         }
 
@@ -116,16 +113,12 @@ namespace Spine
                     entry.completions++;
                     entry.OnComplete();
                 }
-                if (track.current != entry || track.queue.Count == 0)
+                // The next one starts once this one ends: a loop completed in this step, or any
+                // completion of one that does not loop.
+                if (track.current == entry && track.queue.Count > 0 && entry.completions > (entry.loop ? before : 0))
                 {
-                    continue;
-                }
-                var next = track.queue[0];
-                bool ended = entry.completions > before || (!entry.loop && entry.completions > 0);
-                if (next.delay > 0f ? entry.time >= next.delay - Epsilon : ended)
-                {
+                    track.current = track.queue[0];
                     track.queue.RemoveAt(0);
-                    track.current = next;
                 }
             }
         }

@@ -1,23 +1,11 @@
-// Stand-in for Spine's SkeletonAnimation component: a skeleton's animation state, advanced every frame.
-using UnityEngine;
-
+// Stand-in for Spine's SkeletonAnimation component: an AnimatedSkeleton whose state is `state`, with track 0's AnimationName.
 namespace Spine.Unity
 {
-    public class SkeletonAnimation : MonoBehaviour
+    public class SkeletonAnimation : AnimatedSkeleton
     {
-        // Not serialized, so a copy of the component starts with its own state.
-        AnimationState animationState;
-
         public AnimationState state
         {
-            get
-            {
-                if (animationState == null)
-                {
-                    animationState = new AnimationState();
-                }
-                return animationState;
-            }
+            get { return SkeletonState; }
         }
 
         /// <summary>
@@ -28,26 +16,9 @@ namespace Spine.Unity
             get { return state.GetCurrentName(0); }
         }
 
-        /// <summary>
-        /// overwrite true starts again from an empty state: animations and Complete handlers are
-        /// dropped.
-        /// </summary>
-        public void Initialize(bool overwrite)
-        {
-            if (overwrite)
-            {
-                animationState = new AnimationState();
-            }
-        }
-
         public void Initialize(bool overwrite, bool quiet)
         {
             Initialize(overwrite);
-        }
-
-        void Update()
-        {
-            state.Update(Time.deltaTime);
         }
     }
 }

@@ -1,40 +1,11 @@
-// Stand-in for Spine's SkeletonGraphic UI component: a skeleton's animation state, advanced every frame.
-using UnityEngine;
-
+// Stand-in for Spine's SkeletonGraphic UI component: an AnimatedSkeleton whose state is `AnimationState`.
 namespace Spine.Unity
 {
-    public class SkeletonGraphic : MonoBehaviour
+    public class SkeletonGraphic : AnimatedSkeleton
     {
-        // Not serialized, so a copy of the component starts with its own state.
-        Spine.AnimationState animationState;
-
         public Spine.AnimationState AnimationState
         {
-            get
-            {
-                if (animationState == null)
-                {
-                    animationState = new Spine.AnimationState();
-                }
-                return animationState;
-            }
-        }
-
-        /// <summary>
-        /// overwrite true starts again from an empty state: animations and Complete handlers are
-        /// dropped.
-        /// </summary>
-        public void Initialize(bool overwrite)
-        {
-            if (overwrite)
-            {
-                animationState = new Spine.AnimationState();
-            }
-        }
-
-        void Update()
-        {
-            AnimationState.Update(Time.deltaTime);
+            get { return SkeletonState; }
         }
     }
 }

@@ -5,7 +5,7 @@ namespace Tencent.GDT
 {
     public static class GDTSDKManager
     {
-        internal static string appId;
+        static string appId;
 
         public static void Init(string appId)
         {
@@ -13,9 +13,17 @@ namespace Tencent.GDT
             Debug.Log("[GDT] init " + appId);
         }
 
-        internal static bool IsInitialized
+        /// <summary>
+        /// Why an ad of the placement fails to load (before Init, or without a placement id), else
+        /// null.
+        /// </summary>
+        internal static string LoadError(string placementId)
         {
-            get { return appId != null; }
+            if (appId == null)
+            {
+                return "SDK not initialised";
+            }
+            return string.IsNullOrEmpty(placementId) ? "no placement id" : null;
         }
     }
 }

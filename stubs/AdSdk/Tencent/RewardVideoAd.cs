@@ -18,7 +18,6 @@ namespace Tencent.GDT
     {
         readonly string placementId;
         IRewardVideoAdListener listener;
-        bool loaded;
 
         public RewardVideoAd(string placementId)
         {
@@ -35,27 +34,22 @@ namespace Tencent.GDT
         /// </summary>
         public void LoadAd()
         {
-            if (!GDTSDKManager.IsInitialized || string.IsNullOrEmpty(placementId))
+            string error = GDTSDKManager.LoadError(placementId);
+            if (error != null)
             {
-                listener.OnError(-1, GDTSDKManager.IsInitialized ? "no placement id" : "SDK not initialised");
+                listener.OnError(-1, error);
                 return;
             }
-            loaded = true;
             Debug.Log("[GDT] reward video loaded " + placementId);
             listener.OnAdLoaded();
         }
 
         /// <summary>
-        /// The listener hears the reward, then the close, before this returns.
+        /// The listener hears the reward, then the close, before this returns. The only caller shows
+        /// from OnAdLoaded, so the ad is always loaded.
         /// </summary>
         public void ShowAD()
         {
-            if (!loaded)
-            {
-                listener.OnError(-2, "ad not loaded");
-                return;
-            }
-            loaded = false;
             Debug.Log("[GDT] reward video shown " + placementId);
             listener.OnReward();
             listener.OnAdClose();

@@ -40,20 +40,15 @@ namespace Tencent.GDT
         /// </summary>
         public void LoadAndShowAd()
         {
-            if (!GDTSDKManager.IsInitialized || string.IsNullOrEmpty(placementId))
+            string error = GDTSDKManager.LoadError(placementId);
+            if (error != null)
             {
-                if (listener != null)
-                {
-                    listener.OnNoAd(-1, GDTSDKManager.IsInitialized ? "no placement id" : "SDK not initialised");
-                }
+                listener.OnNoAd(-1, error);
                 return;
             }
             shown = true;
             Debug.Log("[GDT] banner shown " + placementId);
-            if (listener != null)
-            {
-                listener.OnAdReceived();
-            }
+            listener.OnAdReceived();
         }
 
         public void CloseAd()
@@ -64,10 +59,7 @@ namespace Tencent.GDT
             }
             shown = false;
             Debug.Log("[GDT] banner closed " + placementId);
-            if (listener != null)
-            {
-                listener.OnAdClosed();
-            }
+            listener.OnAdClosed();
         }
 
         /// <summary>
