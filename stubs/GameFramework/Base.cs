@@ -43,7 +43,8 @@ namespace UnityGameFramework.Runtime
         }
 
         /// <summary>
-        /// Destroys the framework's object (the launcher); Quit then quits the application.
+        /// Destroys the framework's object (the launcher) and quits the application (Quit is the
+        /// only shutdown type).
         /// </summary>
         public static void Shutdown(ShutdownType shutdownType)
         {
@@ -54,10 +55,7 @@ namespace UnityGameFramework.Runtime
                 UnityEngine.Object.Destroy(baseComponent.gameObject);
             }
             s_Components.Clear();
-            if (shutdownType == ShutdownType.Quit)
-            {
-                Application.Quit();
-            }
+            Application.Quit();
         }
     }
 
@@ -119,7 +117,8 @@ namespace UnityGameFramework.Runtime
         private string m_GameVersion = "1.0.0";
 
         /// <summary>
-        /// True would load assets directly, skipping the resource component's version checks.
+        /// Read only by AdBanner.LoadAndShowBanner, which returns at once (no banner) when it is
+        /// true; the resource component loads assets the same way either way.
         /// </summary>
         public bool EditorResourceMode
         {

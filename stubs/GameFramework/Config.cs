@@ -52,18 +52,12 @@ namespace UnityGameFramework.Runtime
 
         private string ParseData(string text)
         {
-            string[] lines = text.Split('\n');
-            for (int i = 0; i < lines.Length; i++)
+            foreach ((int number, string line) in Utility.Text.GetDataLines(text))
             {
-                string line = lines[i].TrimEnd('\r');
-                if (line.Trim().Length == 0 || line[0] == '#')
-                {
-                    continue;
-                }
                 string[] columns = line.Split('\t');
                 if (columns.Length < 4 || columns[1].Length == 0)
                 {
-                    return string.Format("Config line {0} is invalid.", (i + 1).ToString());
+                    return string.Format("Config line {0} is invalid.", number.ToString());
                 }
                 if (m_Configs.ContainsKey(columns[1]))
                 {

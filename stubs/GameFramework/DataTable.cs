@@ -57,15 +57,9 @@ namespace GameFramework.DataTable
         /// </summary>
         internal void ParseData(string dataTableString, object userData)
         {
-            string[] lines = dataTableString.Split('\n');
-            for (int i = 0; i < lines.Length; i++)
+            foreach ((int number, string line) in Utility.Text.GetDataLines(dataTableString))
             {
-                string line = lines[i].TrimEnd('\r');
-                if (line.Trim().Length == 0 || line[0] == '#')
-                {
-                    continue;
-                }
-                AddDataRow(row => row.ParseDataRow(line, userData), "line " + (i + 1).ToString());
+                AddDataRow(row => row.ParseDataRow(line, userData), "line " + number.ToString());
             }
         }
 

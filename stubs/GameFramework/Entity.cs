@@ -43,7 +43,6 @@ namespace UnityGameFramework.Runtime
 
         protected virtual void OnShow(object userData)
         {
-            gameObject.SetActive(true);
         }
     }
 }

@@ -80,7 +80,7 @@ namespace UnityGameFramework.Runtime
         {
             // Events fired by the handlers below wait for the next Update.
             int count = m_Events.Count;
-            while (count-- > 0 && m_Events.Count > 0)
+            while (count-- > 0)
             {
                 KeyValuePair<object, GameEventArgs> pair = m_Events.Dequeue();
                 HandleEvent(pair.Key, pair.Value);

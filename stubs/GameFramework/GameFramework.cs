@@ -29,6 +29,24 @@ namespace GameFramework
             {
                 return string.Format(format, arg0);
             }
+
+            /// <summary>
+            /// The lines of a text config or data table with their 1-based numbers, without a
+            /// trailing '\r'; blank lines and lines starting with '#' are skipped.
+            /// </summary>
+            internal static IEnumerable<(int Number, string Line)> GetDataLines(string text)
+            {
+                string[] lines = text.Split('\n');
+                for (int i = 0; i < lines.Length; i++)
+                {
+                    string line = lines[i].TrimEnd('\r');
+                    if (line.Trim().Length == 0 || line[0] == '#')
+                    {
+                        continue;
+                    }
+                    yield return (i + 1, line);
+                }
+            }
         }
 
         public static class Converter
@@ -79,13 +97,10 @@ namespace GameFramework
 
         public static T Acquire<T>() where T : class, IReference, new()
         {
-            lock (s_Unused)
+            Queue<IReference> queue;
+            if (s_Unused.TryGetValue(typeof(T), out queue) && queue.Count > 0)
             {
-                Queue<IReference> queue;
-                if (s_Unused.TryGetValue(typeof(T), out queue) && queue.Count > 0)
-                {
-                    return (T)queue.Dequeue();
-                }
+                return (T)queue.Dequeue();
             }
             return new T();
         }
@@ -93,20 +108,17 @@ namespace GameFramework
         public static void Release(IReference reference)
         {
             reference.Clear();
-            lock (s_Unused)
+            Queue<IReference> queue;
+            if (!s_Unused.TryGetValue(reference.GetType(), out queue))
             {
-                Queue<IReference> queue;
-                if (!s_Unused.TryGetValue(reference.GetType(), out queue))
-                {
-                    queue = new Queue<IReference>();
-                    s_Unused.Add(reference.GetType(), queue);
-                }
-                if (queue.Contains(reference))
-                {
-                    throw new GameFrameworkException("The reference has been released.");
-                }
-                queue.Enqueue(reference);
+                queue = new Queue<IReference>();
+                s_Unused.Add(reference.GetType(), queue);
             }
+            if (queue.Contains(reference))
+            {
+                throw new GameFrameworkException("The reference has been released.");
+            }
+            queue.Enqueue(reference);
         }
     }
 
@@ -127,21 +139,7 @@ namespace GameFramework
         /// </summary>
         public static int Read7BitEncodedInt32(this BinaryReader binaryReader)
         {
-            int value = 0;
-            int shift = 0;
-            byte b;
-            do
-            {
-                if (shift >= 35)
-                {
-                    throw new GameFrameworkException("7 bit encoded int is invalid.");
-                }
-                b = binaryReader.ReadByte();
-                value |= (b & 0x7f) << shift;
-                shift += 7;
-            }
-            while ((b & 0x80) != 0);
-            return value;
+            return binaryReader.Read7BitEncodedInt();
         }
     }
 }

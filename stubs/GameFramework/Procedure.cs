@@ -16,10 +16,6 @@ namespace GameFramework.Fsm
 
     public abstract class FsmState<T> where T : class
     {
-        protected virtual void OnInit(IFsm<T> fsm)
-        {
-        }
-
         protected virtual void OnEnter(IFsm<T> fsm)
         {
         }
@@ -29,10 +25,6 @@ namespace GameFramework.Fsm
         }
 
         protected virtual void OnLeave(IFsm<T> fsm, bool isShutdown)
-        {
-        }
-
-        protected virtual void OnDestroy(IFsm<T> fsm)
         {
         }
 
@@ -47,11 +39,9 @@ namespace GameFramework.Fsm
         }
 
         // The state machine's way in to the protected steps above.
-        internal void InternalInit(IFsm<T> fsm) { OnInit(fsm); }
         internal void InternalEnter(IFsm<T> fsm) { OnEnter(fsm); }
         internal void InternalUpdate(IFsm<T> fsm, float elapseSeconds, float realElapseSeconds) { OnUpdate(fsm, elapseSeconds, realElapseSeconds); }
         internal void InternalLeave(IFsm<T> fsm, bool isShutdown) { OnLeave(fsm, isShutdown); }
-        internal void InternalDestroy(IFsm<T> fsm) { OnDestroy(fsm); }
     }
 
     /// <summary>
@@ -72,10 +62,6 @@ namespace GameFramework.Fsm
                     throw new GameFrameworkException(string.Format("FSM state '{0}' is already exist.", state.GetType().FullName));
                 }
                 m_States.Add(state.GetType(), state);
-            }
-            foreach (FsmState<T> state in states)
-            {
-                state.InternalInit(this);
             }
         }
 
@@ -118,10 +104,6 @@ namespace GameFramework.Fsm
                 FsmState<T> state = CurrentState;
                 CurrentState = null;
                 state.InternalLeave(this, true);
-            }
-            foreach (FsmState<T> state in m_States.Values)
-            {
-                state.InternalDestroy(this);
             }
             m_States.Clear();
             m_Datas.Clear();

@@ -24,7 +24,6 @@ namespace UnityGameFramework.Runtime
         protected override void Awake()
         {
             base.Awake();
-            m_Settings.Clear();
             if (!File.Exists(FilePath))
             {
                 return;

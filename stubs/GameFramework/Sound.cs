@@ -8,14 +8,7 @@ namespace GameFramework.Sound
 {
     public sealed class PlaySoundParams
     {
-        public PlaySoundParams()
-        {
-            VolumeInSoundGroup = 1f;
-        }
-
         public bool Loop { get; set; }
-
-        public float VolumeInSoundGroup { get; set; }
 
         public static PlaySoundParams Create()
         {
@@ -42,7 +35,7 @@ namespace UnityGameFramework.Runtime
         [SerializeField]
         private string[] m_SoundGroupNames = new string[] { "Music", "Sound" };
 
-        private readonly Dictionary<int, string> m_SoundsBeingLoaded = new Dictionary<int, string>();
+        private readonly HashSet<int> m_SoundsBeingLoaded = new HashSet<int>();
         private readonly List<PlayingSound> m_PlayingSounds = new List<PlayingSound>();
         private int m_Serial;
 
@@ -59,7 +52,7 @@ namespace UnityGameFramework.Runtime
                 return serialId;
             }
             PlaySoundParams soundParams = playSoundParams ?? PlaySoundParams.Create();
-            m_SoundsBeingLoaded.Add(serialId, soundAssetName);
+            m_SoundsBeingLoaded.Add(serialId);
             GameEntry.GetComponent<ResourceComponent>().LoadAsset(soundAssetName, asset =>
             {
                 if (!m_SoundsBeingLoaded.Remove(serialId))
@@ -77,7 +70,7 @@ namespace UnityGameFramework.Runtime
                 sound.AssetName = soundAssetName;
                 sound.Loop = soundParams.Loop;
                 m_PlayingSounds.Add(sound);
-                Log.Info("[Sound] play {0} '{1}' in group '{2}'{3}, volume {4}", serialId.ToString(), soundAssetName, soundGroupName, sound.Loop ? " (loop)" : string.Empty, soundParams.VolumeInSoundGroup.ToString());
+                Log.Info("[Sound] play {0} '{1}' in group '{2}'{3}", serialId.ToString(), soundAssetName, soundGroupName, sound.Loop ? " (loop)" : string.Empty);
             }, errorMessage =>
             {
                 m_SoundsBeingLoaded.Remove(serialId);

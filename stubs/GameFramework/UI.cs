@@ -1,4 +1,4 @@
-// Stand-in for GameFramework's UI module: forms opened from views into named groups, with their open, cover, pause, resume and close order.
+// Stand-in for GameFramework's UI module: forms opened from views into named groups, with their open, pause, resume and close order.
 using System;
 using System.Collections.Generic;
 using GameFramework;
@@ -45,8 +45,8 @@ namespace UnityGameFramework.Runtime
 
         /// <summary>
         /// Loads the view, then in the resource component's next Update instantiates it into the
-        /// group, runs the form's OnInit and OnOpen, covers (and with pauseCoveredUIForm pauses)
-        /// the forms under it, and fires OpenUIFormSuccess, or OpenUIFormFailure.
+        /// group, runs the form's OnOpen, pauses the forms under it if pauseCoveredUIForm, and
+        /// fires OpenUIFormSuccess, or OpenUIFormFailure.
         /// </summary>
         public int OpenUIForm(string uiFormAssetName, string uiGroupName, int priority, bool pauseCoveredUIForm, object userData)
         {
@@ -68,11 +68,7 @@ namespace UnityGameFramework.Runtime
             };
             GameEntry.GetComponent<ResourceComponent>().LoadAsset(uiFormAssetName, asset =>
             {
-                if (!m_UIFormsBeingLoaded.Remove(serialId))
-                {
-                    // Closed while loading.
-                    return;
-                }
+                m_UIFormsBeingLoaded.Remove(serialId);
                 GameObject template = asset as GameObject;
                 if (template == null)
                 {
@@ -91,17 +87,15 @@ namespace UnityGameFramework.Runtime
                 }
                 UIForm uiForm = instance.AddComponent<UIForm>();
                 uiForm.Init(uiFormAssetName, uiGroup, pauseCoveredUIForm, logic);
-                logic.InternalInit(uiForm, userData);
+                logic.InternalInit(uiForm);
                 uiGroup.Add(uiForm);
                 logic.InternalOpen(userData);
                 uiGroup.Refresh();
                 FireEvent(new OpenUIFormSuccessEventArgs(uiForm, userData));
             }, errorMessage =>
             {
-                if (m_UIFormsBeingLoaded.Remove(serialId))
-                {
-                    failure(errorMessage);
-                }
+                m_UIFormsBeingLoaded.Remove(serialId);
+                failure(errorMessage);
             });
             return serialId;
         }
@@ -130,8 +124,8 @@ namespace UnityGameFramework.Runtime
         }
 
         /// <summary>
-        /// Covers and pauses the form, takes it from its group, runs its OnClose, resumes and
-        /// reveals the forms under it, and destroys the instance.
+        /// Pauses the form, takes it from its group, runs its OnClose, resumes the forms under it
+        /// that it kept paused, and destroys the instance.
         /// </summary>
         public void CloseUIForm(UIForm uiForm)
         {
@@ -177,14 +171,13 @@ namespace UnityGameFramework.Runtime
 
         internal void Remove(UIForm uiForm)
         {
-            uiForm.SetCovered(true);
             uiForm.SetPaused(true);
             Forms.Remove(uiForm);
         }
 
         /// <summary>
-        /// From the top down: the top form is revealed, the ones under it covered; the forms under
-        /// one opened with pauseCoveredUIForm are paused, the others resumed.
+        /// From the top down: the forms under one opened with pauseCoveredUIForm are paused, the
+        /// others resumed.
         /// </summary>
         internal void Refresh()
         {
@@ -192,15 +185,8 @@ namespace UnityGameFramework.Runtime
             for (int i = Forms.Count - 1; i >= 0; i--)
             {
                 UIForm uiForm = Forms[i];
-                if (pause)
-                {
-                    uiForm.SetCovered(true);
-                    uiForm.SetPaused(true);
-                    continue;
-                }
-                uiForm.SetPaused(false);
-                uiForm.SetCovered(i < Forms.Count - 1);
-                pause = uiForm.PauseCoveredUIForm;
+                uiForm.SetPaused(pause);
+                pause |= uiForm.PauseCoveredUIForm;
             }
         }
 
@@ -223,7 +209,6 @@ namespace UnityGameFramework.Runtime
         public bool PauseCoveredUIForm { get; private set; }
         public UIFormLogic Logic { get; private set; }
         internal bool Paused;
-        private bool m_Covered;
 
         internal void Init(string uiFormAssetName, UIGroup uiGroup, bool pauseCoveredUIForm, UIFormLogic logic)
         {
@@ -248,22 +233,6 @@ namespace UnityGameFramework.Runtime
                 }
             }
         }
-
-        internal void SetCovered(bool covered)
-        {
-            if (m_Covered != covered)
-            {
-                m_Covered = covered;
-                if (covered)
-                {
-                    Logic.InternalCover();
-                }
-                else
-                {
-                    Logic.InternalReveal();
-                }
-            }
-        }
     }
 
     /// <summary>
@@ -272,65 +241,26 @@ namespace UnityGameFramework.Runtime
     /// </summary>
     public abstract class UIFormLogic : MonoBehaviour
     {
-        private bool m_Visible;
-
         public UIForm UIForm { get; private set; }
-
-        public string Name
-        {
-            get { return gameObject.name; }
-            set { gameObject.name = value; }
-        }
-
-        public bool Available { get; private set; }
-
-        public bool Visible
-        {
-            get { return Available && m_Visible; }
-            set
-            {
-                if (!Available)
-                {
-                    Log.Warning("UI form '{0}' is not available.", Name);
-                    return;
-                }
-                m_Visible = value;
-                gameObject.SetActive(value);
-            }
-        }
-
-        protected virtual void OnInit(object userData)
-        {
-        }
 
         protected virtual void OnOpen(object userData)
         {
-            Available = true;
-            Visible = true;
+            gameObject.SetActive(true);
         }
 
         protected virtual void OnClose(bool isShutdown, object userData)
         {
-            Visible = false;
-            Available = false;
+            gameObject.SetActive(false);
         }
 
         protected virtual void OnPause()
         {
-            Visible = false;
+            gameObject.SetActive(false);
         }
 
         protected virtual void OnResume()
         {
-            Visible = true;
-        }
-
-        protected virtual void OnCover()
-        {
-        }
-
-        protected virtual void OnReveal()
-        {
+            gameObject.SetActive(true);
         }
 
         protected virtual void OnUpdate(float elapseSeconds, float realElapseSeconds)
@@ -338,18 +268,11 @@ namespace UnityGameFramework.Runtime
         }
 
         // The UI component's way in to the protected steps above.
-        internal void InternalInit(UIForm uiForm, object userData)
-        {
-            UIForm = uiForm;
-            OnInit(userData);
-        }
-
+        internal void InternalInit(UIForm uiForm) { UIForm = uiForm; }
         internal void InternalOpen(object userData) { OnOpen(userData); }
         internal void InternalClose(bool isShutdown, object userData) { OnClose(isShutdown, userData); }
         internal void InternalPause() { OnPause(); }
         internal void InternalResume() { OnResume(); }
-        internal void InternalCover() { OnCover(); }
-        internal void InternalReveal() { OnReveal(); }
         internal void InternalUpdate(float elapseSeconds, float realElapseSeconds) { OnUpdate(elapseSeconds, realElapseSeconds); }
     }
 
