@@ -1,6 +1,5 @@
 // Ads and analytics: reward video and banner through the server's reply and the SDK stand-ins, the failure toast, analytics events.
 using System;
-using System.Collections.Generic;
 using FenriNex;
 using UnityEngine;
 using Xunit;
@@ -9,21 +8,11 @@ namespace Game.Tests
 {
     public class AdTests : IDisposable
     {
-        private readonly List<string> log = new List<string>();
-
-        public AdTests()
-        {
-            Application.logMessageReceived += Listen;
-        }
+        private readonly LogRecorder log = new LogRecorder();
 
         public void Dispose()
         {
-            Application.logMessageReceived -= Listen;
-        }
-
-        private void Listen(string line, string stackTrace, LogType type)
-        {
-            log.Add(line);
+            log.Dispose();
         }
 
         [Fact]
@@ -31,11 +20,11 @@ namespace Game.Tests
         {
             TestGame.StartToMenu();
             SettingUtility.SetUserPhysical(30);
-            Assert.True(TestGame.Click("UI/Default/MenuForm/Top/StaminaButton"));
-            Assert.True(TestGame.Click("UI/Default/MenuForm/ReceivePhysical/ReceiveButton"));
+            TestGame.Click("MenuForm/Top/StaminaButton");
+            TestGame.Click("MenuForm/ReceivePhysical/ReceiveButton");
 
             Assert.True(TestGame.RunUntil(() => SettingUtility.GetUserPhysical() == 50, 2f));
-            Assert.Contains("[CSJ] reward video shown csj-reward1 user " + Globe.UserId, log);
+            Assert.Contains("[CSJ] reward video shown csj-reward1 user " + Globe.UserId, log.Lines);
             string screen = Engine.Screen();
             Assert.Contains("UI/Default/MenuForm/Top/Stamina  \"50/ 60\"", screen);
             Assert.DoesNotContain("MenuForm/ReceivePhysical/", screen);
@@ -51,7 +40,7 @@ namespace Game.Tests
             Assert.True(TestGame.RunUntil(() => rewarded.HasValue, 2f));
             Assert.False(rewarded.Value);
             Assert.Contains("\"视频获取失败，请稍后再试\"", Engine.Screen());
-            Assert.DoesNotContain(log, l => l.StartsWith("[CSJ]") || l.StartsWith("[GDT] reward"));
+            Assert.DoesNotContain(log.Lines, l => l.StartsWith("[CSJ]") || l.StartsWith("[GDT] reward"));
         }
 
         [Fact]
@@ -63,23 +52,23 @@ namespace Game.Tests
             Engine.Step();
 
             banner.LoadAndShowBanner();
-            Assert.True(TestGame.RunUntil(() => log.Contains("[CSJ] banner shown csj-banner1 600x90"), 2f));
+            Assert.True(TestGame.RunUntil(() => log.Lines.Contains("[CSJ] banner shown csj-banner1 600x90"), 2f));
             banner.CloseBannerAdView();
-            Assert.Contains("[CSJ] banner closed csj-banner1", log);
+            Assert.Contains("[CSJ] banner closed csj-banner1", log.Lines);
         }
 
         [Fact]
         public void PagesLevelsAndPausesReachTheAnalytics()
         {
             TestGame.StartToMenu();
-            Assert.Contains("[Umeng] PageBegin Menu", log);
+            Assert.Contains("[Umeng] PageBegin Menu", log.Lines);
 
             DataLog.Instance.StartLevel(3);
-            Assert.Contains("[Umeng] StartLevel level3", log);
+            Assert.Contains("[Umeng] StartLevel level3", log.Lines);
 
             Engine.SetPause(true);
             Engine.SetPause(false);
-            Assert.Equal(new[] { "[Umeng] onPause", "[Umeng] onResume" }, log.FindAll(l => l.StartsWith("[Umeng] on")));
+            Assert.Equal(new[] { "[Umeng] onPause", "[Umeng] onResume" }, log.Lines.FindAll(l => l.StartsWith("[Umeng] on")));
         }
     }
 }

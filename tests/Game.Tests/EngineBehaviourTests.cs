@@ -15,7 +15,7 @@ namespace Game.Tests
             // GameForm.StartGame sets the state of the level's controller; the rest of the level is not needed.
             new GameObject("GameController").AddComponent<GameController>();
             GameEntry.UI.OpenUIForm(UIFormId.GameForm);
-            Assert.True(TestGame.RunUntil(() => GameEntry.UI.HasUIForm("Assets/GameMain/UI/UIForms/GameForm.prefab"), 1f));
+            Assert.True(TestGame.RunUntil(() => TestGame.IsOpen("GameForm"), 1f));
             GameEntry.UI.OpenUIForm(UIFormId.GameLoseForm);
             Assert.True(TestGame.RunUntil(() => Engine.Screen().Contains("UI/Default/GameLoseForm/CountDown/Time  \"3\""), 1f));
 

@@ -1,9 +1,7 @@
 // Playing a level on the Game scene fixture: the object pool, spawning, blades, coins and pickups, win, lose, the boss, the result form.
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using FenriNex;
-using UnityEditor;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -12,22 +10,11 @@ namespace Game.Tests
 {
     public class LevelTests : System.IDisposable
     {
-        private readonly List<string> errors = new List<string>();
-
-        public LevelTests()
-        {
-            Application.logMessageReceived += OnLog;
-        }
+        private readonly LogRecorder log = new LogRecorder();
 
         public void Dispose()
         {
-            Application.logMessageReceived -= OnLog;
-        }
-
-        private void OnLog(string line, string stack, LogType type)
-        {
-            if (type == LogType.Error || type == LogType.Exception)
-                errors.Add(line);
+            log.Dispose();
         }
 
         [Fact]
@@ -70,7 +57,7 @@ namespace Game.Tests
             Assert.True(enemy.gameObject.activeSelf && enemy.GetComponent<PolygonCollider2D>().enabled);
             Assert.True(enemy.transform.Find("Shadow").gameObject.activeSelf);
             Assert.Equal("100", HpText(enemy));
-            Assert.Empty(errors);
+            Assert.Empty(log.Errors);
         }
 
         [Fact]
@@ -92,7 +79,7 @@ namespace Game.Tests
             }, 20f));
             Assert.Equal(12, kills);
             Assert.Equal(new[] { 1, 2 }, ids.OrderBy(i => i));
-            Assert.Empty(errors);
+            Assert.Empty(log.Errors);
         }
 
         [Fact]
@@ -131,7 +118,7 @@ namespace Game.Tests
             pickup.SendMessage("OnTriggerEnter2D", Blade());
             Assert.True(TestGame.RunUntil(() => pickup == null, 2f));
             Assert.Equal(9, Player.Instance.weapenNum);
-            Assert.Empty(errors);
+            Assert.Empty(log.Errors);
         }
 
         [Fact]
@@ -139,17 +126,17 @@ namespace Game.Tests
         {
             GameController game = StartLevel(1);
             int coins = SettingUtility.GetUserCoin();
-            Assert.True(TestGame.RunUntil(() => { Slash(); return Open("GameWinForm"); }, 20f), "the win form never opened");
+            Assert.True(TestGame.RunUntil(() => { Slash(); return TestGame.IsOpen("GameWinForm"); }, 20f), "the win form never opened");
             Assert.Equal(2, SettingUtility.GetLevelCurrent());
             Engine.Run(0.5f);
             string screen = Engine.Screen();
             Assert.Contains("GameWinForm/Level  \"1\"", screen);
             Assert.Contains("GameWinForm/Coin  \"100\"", screen);
 
-            Assert.True(TestGame.Click("UI/Default/GameWinForm/GetCoin"));
-            Assert.True(TestGame.RunUntil(() => Open("MenuForm")));
+            TestGame.Click("GameWinForm/GetCoin");
+            Assert.True(TestGame.RunUntil(() => TestGame.IsOpen("MenuForm")));
             Assert.Equal(coins + 100, SettingUtility.GetUserCoin());
-            Assert.Empty(errors);
+            Assert.Empty(log.Errors);
         }
 
         [Fact]
@@ -166,13 +153,13 @@ namespace Game.Tests
             var enemy = (Enemy)game.enemyList.First(e => e.GetComponent<Collider2D>().enabled);
             enemy.SendMessage("OnTriggerEnter2D", hero);
             Assert.Equal(GameState.Stop, game.stateNow);
-            Assert.True(TestGame.RunUntil(() => Open("GameLoseForm"), 1.5f));
+            Assert.True(TestGame.RunUntil(() => TestGame.IsOpen("GameLoseForm"), 1.5f));
             Assert.Contains("GameLoseForm/CountDown/Time  \"3\"", Engine.Screen());
             Engine.Run(1f);
             Assert.Contains("GameLoseForm/CountDown/Time  \"2\"", Engine.Screen());
 
-            Assert.True(TestGame.Click("UI/Default/GameLoseForm/Reborn"));
-            Assert.True(TestGame.RunUntil(() => !Open("GameLoseForm"), 5f));
+            TestGame.Click("GameLoseForm/Reborn");
+            Assert.True(TestGame.RunUntil(() => !TestGame.IsOpen("GameLoseForm"), 5f));
             Assert.True(Player.Instance.isWuDi);
             Assert.Equal(GameState.Gaming, game.stateNow);
             enemy.SendMessage("OnTriggerEnter2D", hero);
@@ -181,18 +168,18 @@ namespace Game.Tests
             Assert.False(Player.Instance.isWuDi);
 
             // A boss joint's touch.
-            GameObject boss = Object.Instantiate(AssetDatabase.LoadAssetAtPath<GameObject>(AssetUtility.GetEntityAsset("Boss1")));
+            GameObject boss = Object.Instantiate(Engine.LoadView(AssetUtility.GetEntityAsset("Boss1")));
             boss.transform.Find("body3").SendMessage("OnTriggerEnter2D", hero);
             Assert.Equal(GameState.Stop, game.stateNow);
-            Assert.True(TestGame.RunUntil(() => Open("GameLoseForm"), 1.5f));
+            Assert.True(TestGame.RunUntil(() => TestGame.IsOpen("GameLoseForm"), 1.5f));
             Engine.Run(3.1f);
             string screen = Engine.Screen();
             Assert.DoesNotContain("GameLoseForm/Reborn", screen);
             Assert.Contains("GameLoseForm/GameOver/Coin  \"10\"", screen);
-            Assert.True(TestGame.Click("UI/Default/GameLoseForm/GameOver/GetCoin"));
-            Assert.True(TestGame.RunUntil(() => Open("MenuForm")));
+            TestGame.Click("GameLoseForm/GameOver/GetCoin");
+            Assert.True(TestGame.RunUntil(() => TestGame.IsOpen("MenuForm")));
             Assert.Equal(coins + 10, SettingUtility.GetUserCoin());
-            Assert.Empty(errors);
+            Assert.Empty(log.Errors);
         }
 
         [Fact]
@@ -205,7 +192,7 @@ namespace Game.Tests
             Boss boss = Assert.IsType<Boss>(game.enemyList[0]);
             Assert.False(GameForm.Instance.warning.gameObject.activeSelf);
             Assert.True(TestGame.RunUntil(() => GameForm.Instance.snakeBoss.gameObject.activeSelf, 6f));
-            Assert.True(TestGame.Click("UI/Default/GameForm/SnakeBoss"));
+            TestGame.Click("GameForm/SnakeBoss");
             Assert.Equal(GameState.Gaming, game.stateNow);
 
             // Blades reach every joint; only the targeted one takes hits.
@@ -219,13 +206,13 @@ namespace Game.Tests
                     if (!joint.GetComponent<Collider2D>().enabled)
                         deaths.Add(joint.name);
                 }
-                return Open("GameWinForm");
+                return TestGame.IsOpen("GameWinForm");
             }, 60f), "the boss's death did not win the level");
             Assert.Equal(new[] { "body6", "body5", "body4", "body3", "body2", "body1" }, deaths);
             Assert.True(boss == null);
             Assert.Equal(6, SettingUtility.GetLevelCurrent());
             // Only the known fault left alone: Boss indexes its empty targetPos once the head reaches a still hero.
-            Assert.All(errors, e => Assert.Contains("ArgumentOutOfRangeException", e));
+            Assert.All(log.Errors, e => Assert.Contains("ArgumentOutOfRangeException", e));
         }
 
         [Fact]
@@ -234,20 +221,20 @@ namespace Game.Tests
             TestGame.StartToMenu();
             SettingUtility.SetLevelFighting(1); // fought before, so FightAg has a level to play again
             GameEntry.UI.OpenUIForm(UIFormId.SurivalResultForm, "1200,3");
-            Assert.True(TestGame.RunUntil(() => Open("SurivalResultForm"), 1f));
+            Assert.True(TestGame.RunUntil(() => TestGame.IsOpen("SurivalResultForm"), 1f));
             Engine.Step();
             string screen = Engine.Screen();
             Assert.Contains("SurivalResultForm/Score  \"1200\"", screen);
             Assert.Contains("SurivalResultForm/StarNum  \"×3\"", screen);
-            Assert.True(TestGame.Click("UI/Default/SurivalResultForm/FightAg"));
-            Assert.False(Open("SurivalResultForm"));
+            TestGame.Click("SurivalResultForm/FightAg");
+            Assert.False(TestGame.IsOpen("SurivalResultForm"));
             EnterGameScene();
 
             GameEntry.UI.OpenUIForm(UIFormId.SurivalResultForm, "1200,3");
-            Assert.True(TestGame.RunUntil(() => Open("SurivalResultForm"), 1f));
-            Assert.True(TestGame.Click("UI/Default/SurivalResultForm/Back"));
-            Assert.True(TestGame.RunUntil(() => Open("MenuForm")));
-            Assert.Empty(errors);
+            Assert.True(TestGame.RunUntil(() => TestGame.IsOpen("SurivalResultForm"), 1f));
+            TestGame.Click("SurivalResultForm/Back");
+            Assert.True(TestGame.RunUntil(() => TestGame.IsOpen("MenuForm")));
+            Assert.Empty(log.Errors);
         }
 
         // Starts a level from the menu as the program does, with the fixture standing in for the Game scene.
@@ -255,27 +242,16 @@ namespace Game.Tests
         {
             TestGame.StartToMenu();
             SettingUtility.SetLevelCurrent(level);
-            Assert.True(TestGame.Click("UI/Default/MenuForm/Bottom/StartButton"));
+            TestGame.Click("MenuForm/Bottom/StartButton");
             return EnterGameScene();
         }
 
         private static GameController EnterGameScene()
         {
-            Assert.True(TestGame.RunUntil(() =>
-            {
-                var probe = new GameObject("probe");
-                bool game = probe.scene.name == "Game";
-                Object.Destroy(probe);
-                return game;
-            }), "the Game scene never came");
-            Object.Instantiate(AssetDatabase.LoadAssetAtPath<GameObject>(Path.Combine(Engine.ProjectRoot, "tests/Game.Tests/GameScene.json")));
+            Assert.True(TestGame.RunUntil(() => GameEntry.Scene.GetLoadedSceneAssetNames().Contains(AssetUtility.GetSceneAsset("Game"))), "the Game scene never came");
+            Object.Instantiate(Engine.LoadView("tests/Game.Tests/GameScene.json"));
             Assert.True(TestGame.RunUntil(() => GameController.Instance != null && GameController.Instance.stateNow == GameState.Gaming));
             return GameController.Instance;
-        }
-
-        private static bool Open(string form)
-        {
-            return GameEntry.UI.HasUIForm(AssetUtility.GetUIFormAsset(form));
         }
 
         private static Collider2D Blade()

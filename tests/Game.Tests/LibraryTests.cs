@@ -70,36 +70,27 @@ namespace Game.Tests
         [Fact]
         public void EveryRowClassReadsItsBytesTable()
         {
-            TestGame.NewInstall();
+            string folder = TestGame.NewInstall();
             GameObject framework = new GameObject("Framework");
             framework.AddComponent<EventComponent>();
             framework.AddComponent<ResourceComponent>();
             DataTableComponent tables = framework.AddComponent<DataTableComponent>();
-            // A rooted asset path is read as it is, so the tables live outside the project.
-            string folder = Path.Combine(Path.GetTempPath(), "game-tests", "bytes-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            try
+            // A rooted asset path is read as it is, so the tables can live in the install's data folder.
+            foreach (var t in ByteRows)
             {
-                foreach (var t in ByteRows)
+                MemoryStream row = new MemoryStream();
+                t.Row(new BinaryWriter(row));
+                using (BinaryWriter file = new BinaryWriter(File.Create(Path.Combine(folder, t.Table + ".bytes"))))
                 {
-                    MemoryStream row = new MemoryStream();
-                    t.Row(new BinaryWriter(row));
-                    using (BinaryWriter file = new BinaryWriter(File.Create(Path.Combine(folder, t.Table + ".bytes"))))
-                    {
-                        file.Write7BitEncodedInt((int)row.Length);
-                        file.Write(row.ToArray());
-                    }
-                    tables.LoadDataTable(t.Table, Path.Combine(folder, t.Table + ".bytes"), null);
+                    file.Write7BitEncodedInt((int)row.Length);
+                    file.Write(row.ToArray());
                 }
-                Engine.Step();
-                foreach (var t in ByteRows)
-                {
-                    Assert.True(t.Expected.Equals(t.Last(tables)), t.Table + " read " + t.Last(tables));
-                }
+                tables.LoadDataTable(t.Table, Path.Combine(folder, t.Table + ".bytes"), null);
             }
-            finally
+            Engine.Step();
+            foreach (var t in ByteRows)
             {
-                Directory.Delete(folder, true);
+                Assert.True(t.Expected.Equals(t.Last(tables)), t.Table + " read " + t.Last(tables));
             }
         }
 
@@ -196,9 +187,7 @@ namespace Game.Tests
         public void UIFollowKeepsItsRectAtTheTargetsScreenPointPlusOffset()
         {
             TestGame.NewInstall();
-            Camera camera = new GameObject("Camera").AddComponent<Camera>();
-            camera.tag = "MainCamera";
-            camera.transform.position = new Vector3(1f, 2f, -10f);
+            Camera camera = TestGame.MainCamera(new Vector3(1f, 2f, -10f));
             Transform target = new GameObject("Target").transform;
             target.position = new Vector3(3f, 4f, 0f);
             GameObject bar = new GameObject("Bar");

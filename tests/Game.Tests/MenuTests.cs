@@ -30,11 +30,6 @@ namespace Game.Tests
             return Line(path)?.Trim('"');
         }
 
-        private static void Click(string path)
-        {
-            Assert.True(TestGame.Click("UI/Default/" + path), path);
-        }
-
         // A first start, then settings saved as a past session would leave them, then the game opened again.
         private static void StartAgainAfter(Action saved)
         {
@@ -75,14 +70,14 @@ namespace Game.Tests
         public void WeaponUpgradeTakesItsCostOrShowsTheToast()
         {
             TestGame.StartToMenu();
-            Click("MenuForm/Knife/Button");
-            Click("MenuForm/Knife/Panel/UpgradeButton");
+            TestGame.Click("MenuForm/Knife/Button");
+            TestGame.Click("MenuForm/Knife/Panel/UpgradeButton");
             Assert.Contains("\"金币不足\"", Engine.Screen());
             Assert.Equal(1, SettingUtility.GetWeapenLevel());
             Assert.Equal(0, SettingUtility.GetUserCoin());
 
             SettingUtility.SetUserCoin(120);
-            Click("MenuForm/Knife/Panel/UpgradeButton");
+            TestGame.Click("MenuForm/Knife/Panel/UpgradeButton");
             Assert.Equal(2, SettingUtility.GetWeapenLevel());
             Assert.Equal(20, SettingUtility.GetUserCoin());
             Assert.Equal(new[] { "lv:2", "6", "150" }, new[] { "Level", "Attack", "UpgradeButton/Cost" }.Select(p => Text("MenuForm/Knife/Panel/" + p)));
@@ -94,14 +89,14 @@ namespace Game.Tests
             TestGame.StartToMenu();
             SettingUtility.SetPlayerLevel(2, 1);
             SettingUtility.SetUserCoin(150);
-            Click("MenuForm/PlayerLvUp/Button");
-            Click("MenuForm/PlayerLvUp/Panel/UpgradeButton");
+            TestGame.Click("MenuForm/PlayerLvUp/Button");
+            TestGame.Click("MenuForm/PlayerLvUp/Panel/UpgradeButton");
             Assert.Equal(2, SettingUtility.GetPlayerLevel_Learned(1));
             Assert.Equal(1, SettingUtility.GetPlayerLevel_Learned(2));
             Assert.Equal(50, SettingUtility.GetUserCoin());
             Assert.Equal(new[] { "Lv:2", "Lv:1", "12", "200" }, new[] { "Heroes/Hero1/Level", "Heroes/Hero2/Level", "Attack", "UpgradeButton/Cost" }.Select(p => Text("MenuForm/PlayerLvUp/Panel/" + p)));
 
-            Click("MenuForm/PlayerLvUp/Panel/UpgradeButton");
+            TestGame.Click("MenuForm/PlayerLvUp/Panel/UpgradeButton");
             Assert.Contains("\"金币不足\"", Engine.Screen());
             Assert.Equal(2, SettingUtility.GetPlayerLevel_Learned(1));
             Assert.Equal(50, SettingUtility.GetUserCoin());
@@ -112,10 +107,10 @@ namespace Game.Tests
         {
             TestGame.StartToMenu();
             SettingUtility.SetSignIndex(2);
-            Click("MenuForm/Top/SignButton");
+            TestGame.Click("MenuForm/Top/SignButton");
             Assert.Equal("", Line("MenuForm/Sign/Day2/get"));
             Assert.Null(Line("MenuForm/Player/Middle"));
-            Click("MenuForm/Sign/Day3/Button");
+            TestGame.Click("MenuForm/Sign/Day3/Button");
             // Day 3 of the Sign table: 300 coins, 20 stamina, 2 rings.
             Assert.Equal(300, SettingUtility.GetUserCoin());
             Assert.Equal(80, SettingUtility.GetUserPhysical());
@@ -124,8 +119,8 @@ namespace Game.Tests
             Assert.Equal("", Line("MenuForm/Sign/Day3/get"));
             Assert.Null(Line("MenuForm/Top/SignButton/RedPoint"));
 
-            Click("MenuForm/Sign/CloseButton");
-            Click("MenuForm/Top/SignButton");
+            TestGame.Click("MenuForm/Sign/CloseButton");
+            TestGame.Click("MenuForm/Top/SignButton");
             Assert.Null(Line("MenuForm/Sign/Day3/Button"));
             Assert.Null(Line("MenuForm/Sign/Day4/Button"));
             Assert.Equal(300, SettingUtility.GetUserCoin());
@@ -135,7 +130,7 @@ namespace Game.Tests
         public void LevelMapOpensEarlierLevelsAndEntersTheChosenOneOnce()
         {
             StartAgainAfter(() => SettingUtility.SetLevelCurrent(3));
-            Click("MenuForm/Levels/MapButton");
+            TestGame.Click("MenuForm/Levels/MapButton");
             Engine.Run(0.3f);
             Assert.Equal("[button]", Line("MenuForm/LevelMap/Content/Level2/Button"));
             Assert.Null(Line("MenuForm/LevelMap/Content/Level2/Lock"));
@@ -145,7 +140,7 @@ namespace Game.Tests
             Assert.Null(Line("MenuForm/LevelMap/Content/Level4/Button"));
 
             // The map was filled twice (Start, MapButton): the level is still entered once.
-            Click("MenuForm/LevelMap/Content/Level2/Button");
+            TestGame.Click("MenuForm/LevelMap/Content/Level2/Button");
             Assert.True(TestGame.RunUntil(() => Text("GameForm/Top/Level") == "2"));
             Assert.Equal(2, SettingUtility.GetLevelFighting());
             Assert.Equal(56, SettingUtility.GetUserPhysical());
@@ -155,7 +150,7 @@ namespace Game.Tests
         public void StartCostsFourStaminaThenChangesToTheGame()
         {
             TestGame.StartToMenu();
-            Click("MenuForm/Bottom/StartButton");
+            TestGame.Click("MenuForm/Bottom/StartButton");
             Assert.Equal("[button off]", Line("MenuForm/Bottom/StartButton"));
             Assert.Equal(56, SettingUtility.GetUserPhysical());
             Assert.IsType<ProcedureMenu>(GameEntry.Procedure.CurrentProcedure);
@@ -163,7 +158,7 @@ namespace Game.Tests
             Assert.Equal(56, SettingUtility.GetUserPhysical());
 
             StartAgainAfter(() => SettingUtility.SetUserPhysical(3));
-            Click("MenuForm/Bottom/StartButton");
+            TestGame.Click("MenuForm/Bottom/StartButton");
             Engine.Run(2f);
             Assert.NotNull(Line("MenuForm/ReceivePhysical"));
             Assert.Equal(3, SettingUtility.GetUserPhysical());

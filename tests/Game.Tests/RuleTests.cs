@@ -98,10 +98,8 @@ namespace Game.Tests
                 ForgetGlobeCache();
                 TestGame.NewInstall();
                 Assert.Throws<NullReferenceException>(() => Globe.WorldWidth);
-                Camera camera = new GameObject("Camera").AddComponent<Camera>();
-                camera.tag = "MainCamera";
+                Camera camera = TestGame.MainCamera(new Vector3(3f, 1f, -10f));
                 camera.orthographicSize = 4f;
-                camera.transform.position = new Vector3(3f, 1f, -10f);
                 // Screen 1080 x 1920: the height is twice the size, the width that times 1080 / 1920.
                 Assert.Equal(4.5f, Globe.WorldWidth, 4);
                 Assert.Equal(8f, Globe.WorldHeight, 4);

@@ -1,6 +1,5 @@
 // The start: from launch through the version check, resources and tables to the main menu, and where a bad server stops it.
 using System;
-using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -17,7 +16,7 @@ namespace Game.Tests
         [Fact]
         public void LaunchReachesTheMainMenu()
         {
-            MenuForm menu = TestGame.StartToMenu();
+            TestGame.StartToMenu();
             Assert.IsType<ProcedureMenu>(GameEntry.Procedure.CurrentProcedure);
             Assert.Contains("UI/Default/MenuForm", Engine.Screen());
         }
@@ -25,29 +24,19 @@ namespace Game.Tests
         [Fact]
         public void OnlyTheFirstLaunchUpdatesTheVersionList()
         {
-            var seen = new List<Type>();
-            Launch(TestGame.Server.BaseUrl + "api/");
-            Assert.True(TestGame.RunUntil(() =>
+            using (var log = new LogRecorder())
             {
-                seen.Add(GameEntry.Procedure.CurrentProcedure?.GetType());
-                return GameEntry.Procedure.CurrentProcedure is ProcedureMenu;
-            }));
-            Assert.Contains(typeof(ProcedureUpdateVersion), seen);
+                TestGame.StartToMenu();
+                Assert.Contains(log.Lines, l => l.StartsWith("Update version list"));
+            }
 
             // Same data folder: the kept version list is current, so the chain goes straight on.
-            var log = new List<string>();
-            Application.LogCallback listen = (line, stack, type) => log.Add(line);
-            Application.logMessageReceived += listen;
-            try
+            using (var log = new LogRecorder())
             {
                 TestGame.StartToMenu(newInstall: false);
+                Assert.Contains(log.Lines, l => l.StartsWith("Latest game version is"));
+                Assert.DoesNotContain(log.Lines, l => l.StartsWith("Update version list"));
             }
-            finally
-            {
-                Application.logMessageReceived -= listen;
-            }
-            Assert.Contains(log, l => l.StartsWith("Latest game version is"));
-            Assert.DoesNotContain(log, l => l.StartsWith("Update version list"));
         }
 
         [Fact]
@@ -56,31 +45,24 @@ namespace Game.Tests
             using (var fake = new FakeServer())
             {
                 // No server on the port: the version request fails.
-                Launch("http://127.0.0.1:" + FreePort() + "/api/");
+                TestGame.Launch("http://127.0.0.1:" + FreePort() + "/api/");
                 AssertStoppedWith("网络连接失败", typeof(ProcedureCheckVersion), storeButton: false);
 
                 // A reply signed with another key: the player is sent to the store.
                 fake.Reply = Signed(VersionInfo("1.0.0", false, fake.BaseUrl), "another key");
-                Launch(fake.BaseUrl + "api/");
+                TestGame.Launch(fake.BaseUrl + "api/");
                 AssertStoppedWith("游戏已更新，\\n前往正规渠道下载", typeof(ProcedureCheckVersion), storeButton: true);
 
                 // A newer version that must be installed: the form shows the store button.
                 fake.Reply = Signed(VersionInfo("2.0.0", true, fake.BaseUrl), "<VERSION_SIGN_KEY>");
-                Launch(fake.BaseUrl + "api/");
+                TestGame.Launch(fake.BaseUrl + "api/");
                 AssertStoppedWith("", typeof(ProcedureCheckVersion), storeButton: true);
 
                 // A good reply, but the version list cannot be downloaded (the fake answers 404).
                 fake.Reply = Signed(VersionInfo("1.0.0", false, fake.BaseUrl), "<VERSION_SIGN_KEY>");
-                Launch(fake.BaseUrl + "api/");
+                TestGame.Launch(fake.BaseUrl + "api/");
                 AssertStoppedWith("网络连接失败", typeof(ProcedureUpdateVersion), storeButton: false);
             }
-        }
-
-        private static void Launch(string apiUrl)
-        {
-            TestGame.NewInstall();
-            UnityEngine.Object.Instantiate(Engine.LoadView("Assets/GameMain/Launcher.prefab"));
-            GameEntry.BuiltinData.BuildInfo.ApiUrl = apiUrl;
         }
 
         private static void AssertStoppedWith(string message, Type procedure, bool storeButton)

@@ -1,5 +1,6 @@
 // Starts the game for a test as the host does: a fresh engine and data folder, the server stand-in, the launcher.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using FenriNex;
 using GameServer;
@@ -43,9 +44,9 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Launches the game and runs it until the main menu is open.
+        /// Launches the game against that server address, on a new install or on the data folder kept from before.
         /// </summary>
-        public static MenuForm StartToMenu(bool newInstall = true)
+        public static void Launch(string apiUrl, bool newInstall = true)
         {
             if (newInstall)
             {
@@ -57,10 +58,37 @@ namespace Game.Tests
             }
             UnityEngine.Object.Instantiate(Engine.LoadView("Assets/GameMain/Launcher.prefab"));
             // The launcher has read BuildInfo; its first request goes out on the next frame.
-            GameEntry.BuiltinData.BuildInfo.ApiUrl = Server.BaseUrl + "api/";
-            Assert.True(RunUntil(() => GameEntry.UI.HasUIForm("Assets/GameMain/UI/UIForms/MenuForm.prefab") && MenuForm.Instance != null), "the menu never opened");
+            GameEntry.BuiltinData.BuildInfo.ApiUrl = apiUrl;
+        }
+
+        /// <summary>
+        /// Launches the game and runs it until the main menu is open.
+        /// </summary>
+        public static MenuForm StartToMenu(bool newInstall = true)
+        {
+            Launch(Server.BaseUrl + "api/", newInstall);
+            Assert.True(RunUntil(() => IsOpen("MenuForm") && MenuForm.Instance != null), "the menu never opened");
             Engine.Step();
             return MenuForm.Instance;
+        }
+
+        /// <summary>
+        /// Whether the UI form of that name is open.
+        /// </summary>
+        public static bool IsOpen(string formName)
+        {
+            return GameEntry.UI.HasUIForm(AssetUtility.GetUIFormAsset(formName));
+        }
+
+        /// <summary>
+        /// A camera tagged MainCamera at that position.
+        /// </summary>
+        public static Camera MainCamera(Vector3 position)
+        {
+            Camera camera = new GameObject("Camera").AddComponent<Camera>();
+            camera.tag = "MainCamera";
+            camera.transform.position = position;
+            return camera;
         }
 
         /// <summary>
@@ -79,11 +107,41 @@ namespace Game.Tests
             return condition();
         }
 
-        public static bool Click(string path)
+        /// <summary>
+        /// Presses the button at that path under "UI/Default/", then steps a frame.
+        /// </summary>
+        public static void Click(string path)
         {
-            bool pressed = Engine.Click(path);
+            Assert.True(Engine.Click("UI/Default/" + path), path);
             Engine.Step();
-            return pressed;
+        }
+    }
+
+    /// <summary>
+    /// Records what is logged while it lives: every line, and the error and exception lines apart.
+    /// </summary>
+    public sealed class LogRecorder : IDisposable
+    {
+        public readonly List<string> Lines = new List<string>();
+        public readonly List<string> Errors = new List<string>();
+
+        public LogRecorder()
+        {
+            Application.logMessageReceived += Listen;
+        }
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= Listen;
+        }
+
+        private void Listen(string line, string stackTrace, LogType type)
+        {
+            Lines.Add(line);
+            if (type == LogType.Error || type == LogType.Exception)
+            {
+                Errors.Add(line);
+            }
         }
     }
 }
