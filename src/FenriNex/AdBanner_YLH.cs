@@ -4,8 +4,8 @@ using UnityGameFramework.Runtime;
 namespace FenriNex
 {
     /// <summary>
-    /// Shows the banner of the owner's adCode on the GDT (YLH) network, at the owner's Width and
-    /// Height, without automatic switching.
+    /// Shows the banner of the owner's adCode on the GDT (YLH) network, without automatic
+    /// switching; the owner's Width and Height are logged, as the GDT banner takes no size.
     /// </summary>
     public class AdBanner_YLH : IUnifiedBannerAdListener
     {
@@ -19,7 +19,6 @@ namespace FenriNex
 
         public void LoadAndShowBanner()
         {
-            CloseBannerAdView();
             Log.Info("YLH banner " + owner.adCode + " " + owner.Width + "x" + owner.Height);
             bannerAd = new UnifiedBannerAd(owner.adCode);
             bannerAd.SetAutoSwitchInterval(0);

@@ -53,21 +53,19 @@ namespace FenriNex
         }
 
         /// <summary>
-        /// Reads a reply as JSON. False, with jsonData null, when the reply is not JSON.
+        /// Reads a reply as JSON; jsonData is null when the reply is not JSON.
         /// </summary>
-        public static bool parseApiData(byte[] bytes, out JsonData jsonData)
+        public static void parseApiData(byte[] bytes, out JsonData jsonData)
         {
             string text = Encoding.UTF8.GetString(bytes);
             try
             {
                 jsonData = JsonMapper.ToObject(text);
-                return true;
             }
             catch (JsonException exception)
             {
                 Log.Warning("api reply is not json=> '{0}'.", exception.Message);
                 jsonData = null;
-                return false;
             }
         }
 

@@ -7,17 +7,16 @@ namespace FenriNex
     {
         /// <summary>
         /// Opens the form its UIForm row names, in the row's group. A form that does not allow
-        /// several instances is not opened again while it is open or loading: null then, and null
-        /// when the row is missing; else the form's serial id.
+        /// several instances is not opened again while it is open or loading.
         /// </summary>
-        public static int? OpenUIForm(this UIComponent uiComponent, UIFormId uiFormId, object userData = null)
+        public static void OpenUIForm(this UIComponent uiComponent, UIFormId uiFormId, object userData = null)
         {
             IDataTable<DRUIForm> dtUIForm = GameEntry.DataTable.GetDataTable<DRUIForm>();
             DRUIForm drUIForm = dtUIForm.GetDataRow((int)uiFormId);
             if (drUIForm == null)
             {
                 Log.Warning("Can not load UI form '{0}' from data table.", uiFormId.ToString());
-                return null;
+                return;
             }
 
             string assetName = AssetUtility.GetUIFormAsset(drUIForm.AssetName);
@@ -25,11 +24,11 @@ namespace FenriNex
             {
                 if (uiComponent.IsLoadingUIForm(assetName) || uiComponent.HasUIForm(assetName))
                 {
-                    return null;
+                    return;
                 }
             }
 
-            return uiComponent.OpenUIForm(assetName, drUIForm.UIGroupName, Constant.AssetPriority.UIFormAsset, drUIForm.PauseCoveredUIForm, userData);
+            uiComponent.OpenUIForm(assetName, drUIForm.UIGroupName, Constant.AssetPriority.UIFormAsset, drUIForm.PauseCoveredUIForm, userData);
         }
     }
 }
