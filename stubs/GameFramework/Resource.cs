@@ -162,7 +162,7 @@ namespace UnityGameFramework.Runtime
                     foreach (JsonElement resource in resources.EnumerateArray())
                     {
                         string name = resource.ValueKind == JsonValueKind.String ? resource.GetString() : GetString(resource, "Name");
-                        if (string.IsNullOrEmpty(name) || File.Exists(Path.Combine(Engine.ProjectRoot, name)))
+                        if (string.IsNullOrEmpty(name) || File.Exists(AssetDatabase.FullPath(name)))
                         {
                             continue;
                         }

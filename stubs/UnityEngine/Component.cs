@@ -103,8 +103,7 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour m_Owner;
-        internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
-        internal object m_Wait;
+        internal readonly IEnumerator m_Routine;
         internal double m_ResumeAt;
         internal int m_Frame;
         internal bool m_Done;
@@ -112,7 +111,7 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_Owner = owner;
-            m_Stack.Push(routine);
+            m_Routine = routine;
         }
     }
 }

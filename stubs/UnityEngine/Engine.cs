@@ -54,12 +54,9 @@ namespace UnityEngine
             FlushDestroyed();
             s_Behaviours.Clear();
             s_Coroutines.Clear();
-            s_DestroyQueue.Clear();
-            Camera.s_All.Clear();
             SceneManager.ResetScenes();
             AssetDatabase.ClearCache();
             Time.s_Time = 0.0;
-            Time.s_UnscaledTime = 0.0;
             Time.s_Frame = 0;
             Time.timeScale = 1f;
             Random.InitState(0);
@@ -71,7 +68,6 @@ namespace UnityEngine
         {
             Time.s_Frame++;
             Time.s_Time += Time.deltaTime;
-            Time.s_UnscaledTime += FrameStep;
             s_Behaviours.RemoveAll(b => b.m_Destroyed);
             for (bool started = true; started; )
             {
@@ -81,9 +77,7 @@ namespace UnityEngine
                     if (mb.m_Awoken && !mb.m_Started && mb.isActiveAndEnabled && !mb.m_Destroyed)
                     {
                         mb.m_Started = started = true;
-                        IEnumerator routine = Call(mb, "Start") as IEnumerator;
-                        if (routine != null)
-                            StartRoutine(mb, routine);
+                        Call(mb, "Start");
                     }
                 }
             }
@@ -401,48 +395,26 @@ namespace UnityEngine
 
         private static bool Ready(Coroutine co)
         {
-            object w = co.m_Wait;
-            if (w is WaitForSeconds)
-                return Time.s_Time + 1e-5 >= co.m_ResumeAt;
-            if (w is Coroutine)
-                return ((Coroutine)w).m_Done;
-            if (w is AsyncOperation)
-                return ((AsyncOperation)w).isDone;
-            return true;
+            return Time.s_Time + 1e-5 >= co.m_ResumeAt;
         }
 
+        // Runs the routine to its next WaitForSeconds, which sets when it resumes, or to its end.
         private static void Advance(Coroutine co)
         {
-            while (!co.m_Done)
+            try
             {
-                IEnumerator top = co.m_Stack.Peek();
-                bool more;
-                try
+                if (co.m_Routine.MoveNext())
                 {
-                    more = top.MoveNext();
+                    WaitForSeconds wait = co.m_Routine.Current as WaitForSeconds;
+                    co.m_ResumeAt = Time.s_Time + (wait == null ? 0 : wait.m_Seconds);
                 }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
+                else
                     co.m_Done = true;
-                    return;
-                }
-                if (!more)
-                {
-                    co.m_Stack.Pop();
-                    co.m_Done = co.m_Stack.Count == 0;
-                    continue;
-                }
-                object current = top.Current;
-                if (current is IEnumerator)
-                {
-                    co.m_Stack.Push((IEnumerator)current);
-                    continue;
-                }
-                co.m_Wait = current;
-                if (current is WaitForSeconds)
-                    co.m_ResumeAt = Time.s_Time + ((WaitForSeconds)current).m_Seconds;
-                return;
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                co.m_Done = true;
             }
         }
     }

@@ -36,8 +36,6 @@ namespace UnityEngine
 
         public bool activeInHierarchy { get { return m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy); } }
 
-        public Scene scene { get { return new Scene(m_Transform.root.gameObject.m_Scene); } }
-
         internal bool IsLive { get { return !m_Destroyed && m_Transform.root.gameObject.m_Scene != null; } }
 
         // In a scene and active in the hierarchy: gets messages.
@@ -130,21 +128,13 @@ namespace UnityEngine
             }
         }
 
-        // Adding a RectTransform replaces the plain Transform, keeping its place and values.
+        // Adding a RectTransform replaces the plain Transform; it is only added to new objects (no parent, no
+        // children, default position, rotation and scale), so nothing is copied over.
         private RectTransform MakeRect()
         {
             Transform old = m_Transform;
             RectTransform rt = new RectTransform();
             rt.m_GameObject = this;
-            rt.localPosition = old.localPosition;
-            rt.localRotation = old.localRotation;
-            rt.localScale = old.localScale;
-            rt.m_Parent = old.m_Parent;
-            if (old.m_Parent != null)
-                old.m_Parent.m_Children[old.m_Parent.m_Children.IndexOf(old)] = rt;
-            rt.m_Children.AddRange(old.m_Children);
-            foreach (Transform child in rt.m_Children)
-                child.m_Parent = rt;
             m_Components[0] = rt;
             m_Transform = rt;
             old.m_Destroyed = true;

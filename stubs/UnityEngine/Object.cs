@@ -62,8 +62,6 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject;
-            if (go == null && target is Component)
-                go = ((Component)target).gameObject;
             if (go == null)
                 return;
             if (go.transform.parent != null)
@@ -74,17 +72,13 @@ namespace UnityEngine
             SceneManager.MoveRoot(go, SceneManager.DontDestroyScene);
         }
 
-        // Copies the tree of a GameObject (or of a component's GameObject): components get their serialized fields,
-        // and references to objects inside the tree point at the copies. Other objects are shallow copies.
+        // Copies the tree of a GameObject (or of a component's GameObject), a root in every use, to a new root:
+        // components get their serialized fields, and references to objects inside the tree point at the copies.
         private static Object Clone(Object original)
         {
             if (IsNull(original))
                 throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject src = original as GameObject;
-            if (ReferenceEquals(src, null) && original is Component)
-                src = ((Component)original).gameObject;
-            if (ReferenceEquals(src, null))
-                return (Object)original.MemberwiseClone();
+            GameObject src = original as GameObject ?? ((Component)original).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject root = CopyTree(src, map);
             foreach (KeyValuePair<Object, Object> pair in map)
@@ -96,11 +90,6 @@ namespace UnityEngine
                 }
             }
             root.name = src.name + "(Clone)";
-            if (src.transform.parent != null)
-            {
-                root.transform.localPosition = src.transform.position;
-                root.transform.localRotation = src.transform.rotation;
-            }
             SceneManager.MoveRoot(root, SceneManager.ActiveData);
             return original is Component ? map[original] : root;
         }
@@ -155,10 +144,7 @@ namespace UnityEngine
                     list.Add(CopyValue(item, map));
                 return list;
             }
-            object copy = Activator.CreateInstance(type, true);
-            foreach (FieldInfo f in SerializedFields(type))
-                f.SetValue(copy, CopyValue(f.GetValue(value), map));
-            return copy;
+            return value;
         }
 
         private static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
@@ -189,10 +175,7 @@ namespace UnityEngine
                 return true;
             if (t.IsArray)
                 return t.GetArrayRank() == 1 && IsSerializable(t.GetElementType());
-            if (t.IsGenericType)
-                return t.GetGenericTypeDefinition() == typeof(List<>) && IsSerializable(t.GetGenericArguments()[0]);
-            return t.IsClass && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly == typeof(Object).Assembly
-                && t.IsDefined(typeof(SerializableAttribute), false);
+            return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && IsSerializable(t.GetGenericArguments()[0]);
         }
     }
 }

@@ -7,27 +7,21 @@ namespace UnityEngine
     // Looks along +z from its position; shows orthographicSize world units above and below the centre.
     public sealed class Camera : Behaviour
     {
-        internal static readonly List<Camera> s_All = new List<Camera>();
         [SerializeField]
         private float m_OrthographicSize = 5f;
 
-        public Camera()
-        {
-            s_All.Add(this);
-        }
-
-        // The first enabled, running camera tagged "MainCamera".
+        // The first enabled, running camera tagged "MainCamera", by scene, then depth first in each root.
         public static Camera main
         {
             get
             {
-                s_All.RemoveAll(c => c.m_Destroyed);
-                foreach (Camera c in s_All)
+                List<Camera> cameras = new List<Camera>();
+                foreach (SceneManagement.SceneData scene in SceneManagement.SceneManager.s_Scenes)
                 {
-                    if (c.isActiveAndEnabled && c.tag == "MainCamera")
-                        return c;
+                    foreach (GameObject root in scene.roots)
+                        GameObject.Collect(root, typeof(Camera), false, cameras);
                 }
-                return null;
+                return cameras.Find(c => c.enabled && c.tag == "MainCamera");
             }
         }
 

@@ -7,7 +7,6 @@ namespace UnityEngine
     public static class Time
     {
         internal static double s_Time;
-        internal static double s_UnscaledTime;
         internal static int s_Frame;
         private static float s_TimeScale = 1f;
 
@@ -135,15 +134,12 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        // Unity's built-in layers; other names are not defined here and give -1.
+        // The built-in layers the game asks for (Default, UI); other names are not defined here and give -1.
         public static int NameToLayer(string layerName)
         {
             switch (layerName)
             {
                 case "Default": return 0;
-                case "TransparentFX": return 1;
-                case "Ignore Raycast": return 2;
-                case "Water": return 4;
                 case "UI": return 5;
                 default: return -1;
             }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's scenes: SceneManager, Scene, LoadSceneMode and AsyncOperation (scenes load empty).
+// Stand-in for the Unity engine's scenes: SceneManager, LoadSceneMode and AsyncOperation (scenes load empty, additively).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,21 +17,8 @@ namespace UnityEngine.SceneManagement
         internal readonly List<GameObject> roots = new List<GameObject>();
     }
 
-    public struct Scene
-    {
-        private readonly SceneData m_Data;
-
-        internal Scene(SceneData data)
-        {
-            m_Data = data;
-        }
-
-        public string name { get { return m_Data == null ? null : m_Data.name; } }
-    }
-
     public enum LoadSceneMode
     {
-        Single = 0,
         Additive = 1,
     }
 
@@ -83,16 +70,9 @@ namespace UnityEngine.SceneManagement
             go.Changed(was);
         }
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        // Only additive loading: the scenes already open stay.
+        public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
-            if (mode == LoadSceneMode.Single)
-            {
-                foreach (SceneData s in s_Scenes.ToArray())
-                {
-                    if (s != s_DontDestroy)
-                        Unload(s);
-                }
-            }
             s_Active = new SceneData { name = sceneName };
             s_Scenes.Add(s_Active);
         }
@@ -106,26 +86,14 @@ namespace UnityEngine.SceneManagement
                 Debug.LogError("Scene to unload is invalid: " + sceneName);
                 return null;
             }
-            AsyncOperation op = Unload(data);
-            s_Unloads.Add(op);
-            return op;
-        }
-
-        private static AsyncOperation Unload(SceneData data)
-        {
             foreach (GameObject root in data.roots.ToArray())
                 Object.Destroy(root);
             s_Scenes.Remove(data);
             if (s_Active == data)
-            {
                 s_Active = s_Scenes.Find(s => s != s_DontDestroy);
-                if (s_Active == null)
-                {
-                    s_Active = new SceneData { name = "Untitled" };
-                    s_Scenes.Insert(0, s_Active);
-                }
-            }
-            return new AsyncOperation();
+            AsyncOperation op = new AsyncOperation();
+            s_Unloads.Add(op);
+            return op;
         }
 
         internal static void CompleteUnloads()

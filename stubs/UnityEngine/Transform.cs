@@ -52,7 +52,7 @@ namespace UnityEngine
             return b == 0f ? 0f : a / b;
         }
 
-        public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
+        public Transform parent { get { return m_Parent; } set { SetParent(value); } }
 
         public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
 
@@ -95,12 +95,8 @@ namespace UnityEngine
             return false;
         }
 
+        // Keeps the world position, rotation and scale.
         public void SetParent(Transform p)
-        {
-            SetParent(p, true);
-        }
-
-        public void SetParent(Transform p, bool worldPositionStays)
         {
             if (ReferenceEquals(p, m_Parent))
                 return;
@@ -129,13 +125,10 @@ namespace UnityEngine
                 go.m_Scene = scene;
                 scene.roots.Add(go);
             }
-            if (worldPositionStays)
-            {
-                position = wp;
-                rotation = wr;
-                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                m_LocalScale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
-            }
+            position = wp;
+            rotation = wr;
+            Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+            m_LocalScale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
             go.Changed(was);
         }
 

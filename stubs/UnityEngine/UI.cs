@@ -9,20 +9,19 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        // Listeners bound in a view: a target object, one of its public methods and an optional argument.
+        // Listeners bound in a view: a target object, one of its public methods and its arguments (null for none).
         internal sealed class PersistentCall
         {
             internal Object target;
-            internal string method;
-            internal object arg;
-            internal bool hasArg;
+            internal MethodInfo method;
+            internal object[] args;
         }
 
         internal List<PersistentCall> m_Persistent = new List<PersistentCall>();
 
-        internal void AddPersistent(Object target, string method, object arg, bool hasArg)
+        internal void AddPersistent(Object target, MethodInfo method, object[] args)
         {
-            m_Persistent.Add(new PersistentCall { target = target, method = method, arg = arg, hasArg = hasArg });
+            m_Persistent.Add(new PersistentCall { target = target, method = method, args = args });
         }
 
         // A copy for Instantiate: persistent calls re-pointed through map; runtime listeners are not copied.
@@ -30,7 +29,7 @@ namespace UnityEngine.Events
         {
             UnityEventBase copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
             foreach (PersistentCall c in m_Persistent)
-                copy.AddPersistent((Object)Object.CopyValue(c.target, map), c.method, Object.CopyValue(c.arg, map), c.hasArg);
+                copy.AddPersistent((Object)Object.CopyValue(c.target, map), c.method, (object[])Object.CopyValue(c.args, map));
             return copy;
         }
 
@@ -50,26 +49,9 @@ namespace UnityEngine.Events
             {
                 if (c.target == null)
                     continue;
-                MethodInfo m = FindTarget(c.target.GetType(), c.method, c.hasArg);
-                if (m == null)
-                {
-                    Debug.LogError("No public method " + c.method + " on " + c.target);
-                    continue;
-                }
-                object[] args = null;
-                if (c.hasArg)
-                {
-                    Type p = m.GetParameters()[0].ParameterType;
-                    object a = c.arg;
-                    if (a is GameObject && typeof(Component).IsAssignableFrom(p))
-                        a = ((GameObject)a).GetComponent(p);
-                    else if (a != null && !p.IsInstanceOfType(a))
-                        a = p.IsEnum ? Enum.ToObject(p, a) : Convert.ChangeType(a, p, System.Globalization.CultureInfo.InvariantCulture);
-                    args = new object[] { a };
-                }
                 try
                 {
-                    m.Invoke(c.target, args);
+                    c.method.Invoke(c.target, c.args);
                 }
                 catch (TargetInvocationException e)
                 {
