@@ -41,6 +41,11 @@ public class GameLoseForm : UGuiForm
         adRewardVideo = new AdRewardVideo();
         adRewardVideo.LoadAndPlay(Globe.UserId, "reward1", delegate (bool isSuccess)
         {
+            // Only a completed ad revives; otherwise the countdown goes on.
+            if (!isSuccess)
+            {
+                return;
+            }
             Player.Instance.isWuDi = true;
             GameController.Instance.stateNow = GameState.Gaming;
             CameraFollow.Instance.transform.DOPlay();

@@ -12,10 +12,14 @@ public class ReceivePhysical : MonoBehaviour
     {
         AdRewardVideo adRewardVideo;
         adRewardVideo = new AdRewardVideo();
-        // Adds 20 stamina when the callback runs. The label always shows a fixed "/ 60" after the
+        // Adds 20 stamina when the ad completes. The label always shows a fixed "/ 60" after the
         // value.
         adRewardVideo.LoadAndPlay(Globe.UserId, "reward1", delegate (bool isSuccess)
         {
+            if (!isSuccess)
+            {
+                return;
+            }
             SettingUtility.SetUserPhysical(SettingUtility.GetUserPhysical() + 20);
             MenuForm.Instance.physical.text = SettingUtility.GetUserPhysical().ToString()+ "/ 60";
             Close();

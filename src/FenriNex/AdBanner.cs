@@ -80,11 +80,10 @@ namespace FenriNex
                 serialId_GetAdParams = NetHandle.GetAdParams(this, AdName);
                 return;
             }
-            // Set before closing the old view. CloseBannerAdView then overwrites it with
-            // STATE_CLOSE, so a further call can start again.
-            stateNow = STATE_PLAY;
-            // Clears any banner still shown before loading a new one.
+            // Clears any banner still shown before loading a new one. STATE_PLAY comes after it,
+            // since CloseBannerAdView sets STATE_CLOSE.
             CloseBannerAdView();
+            stateNow = STATE_PLAY;
 
             // 1.3.0 SDK嗲用方式：
             if (adBoss == AdManager.ADBOSS_YLH)

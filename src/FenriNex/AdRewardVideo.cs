@@ -116,7 +116,12 @@ namespace FenriNex
         private void OnWebRequestFailure(object sender, GameEventArgs e)
         {
             WebRequestFailureEventArgs ne = (WebRequestFailureEventArgs)e;
+            if (ne.UserData != this)
+            {
+                return;
+            }
             Log.Warning("api request error=> '{0}'.", ne.ErrorMessage);
+            OnCloseAd(false);
         }
     }
 }

@@ -21,6 +21,14 @@ namespace Game.Tests
             TestGame.StartToMenu();
             SettingUtility.SetUserPhysical(30);
             TestGame.Click("MenuForm/Top/StaminaButton");
+            // With no network the ad fails: no stamina, the panel stays.
+            TestGame.LoseNetwork();
+            TestGame.Click("MenuForm/ReceivePhysical/ReceiveButton");
+            Engine.Step();
+            Assert.Equal(30, SettingUtility.GetUserPhysical());
+            Assert.Contains("MenuForm/ReceivePhysical/ReceiveButton", Engine.Screen());
+
+            GameEntry.BuiltinData.BuildInfo.ApiUrl = TestGame.Server.BaseUrl + "api/";
             TestGame.Click("MenuForm/ReceivePhysical/ReceiveButton");
 
             Assert.True(TestGame.RunUntil(() => SettingUtility.GetUserPhysical() == 50, 2f));
@@ -41,6 +49,13 @@ namespace Game.Tests
             Assert.False(rewarded.Value);
             Assert.Contains("\"视频获取失败，请稍后再试\"", Engine.Screen());
             Assert.DoesNotContain(log.Lines, l => l.StartsWith("[CSJ]") || l.StartsWith("[GDT] reward"));
+
+            // A request that fails (no network) ends the same way.
+            rewarded = null;
+            TestGame.LoseNetwork();
+            new AdRewardVideo().LoadAndPlay(Globe.UserId, "reward1", ok => rewarded = ok);
+            Assert.True(TestGame.RunUntil(() => rewarded.HasValue, 2f));
+            Assert.False(rewarded.Value);
         }
 
         [Fact]

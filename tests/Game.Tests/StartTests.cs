@@ -1,7 +1,6 @@
 // The start: from launch through the version check, resources and tables to the main menu, and where a bad server stops it.
 using System;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using FenriNex;
@@ -45,7 +44,7 @@ namespace Game.Tests
             using (var fake = new FakeServer())
             {
                 // No server on the port: the version request fails.
-                TestGame.Launch("http://127.0.0.1:" + FreePort() + "/api/");
+                TestGame.Launch("http://127.0.0.1:" + TestGame.FreePort() + "/api/");
                 AssertStoppedWith("网络连接失败", typeof(ProcedureCheckVersion), storeButton: false);
 
                 // A reply signed with another key: the player is sent to the store.
@@ -103,20 +102,11 @@ namespace Game.Tests
             return Utils.Md5(json + time + key) + time + json;
         }
 
-        private static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
-        }
-
         /// <summary>Answers every POST with Reply, anything else with 404.</summary>
         private sealed class FakeServer : IDisposable
         {
             private readonly HttpListener m_Listener = new HttpListener();
-            public readonly string BaseUrl = "http://127.0.0.1:" + FreePort() + "/";
+            public readonly string BaseUrl = "http://127.0.0.1:" + TestGame.FreePort() + "/";
             public volatile string Reply = "";
 
             public FakeServer()

@@ -2,6 +2,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using FenriNex;
 using GameServer;
 using UnityEngine;
@@ -70,6 +72,26 @@ namespace Game.Tests
             Assert.True(RunUntil(() => IsOpen("MenuForm") && MenuForm.Instance != null), "the menu never opened");
             Engine.Step();
             return MenuForm.Instance;
+        }
+
+        /// <summary>
+        /// A loopback port where nothing listens.
+        /// </summary>
+        public static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        /// <summary>
+        /// Points the running game's server address at such a port, as with no network.
+        /// </summary>
+        public static void LoseNetwork()
+        {
+            GameEntry.BuiltinData.BuildInfo.ApiUrl = "http://127.0.0.1:" + FreePort() + "/api/";
         }
 
         /// <summary>
