@@ -59,7 +59,7 @@ public class BossJoint : MonoBehaviour
                     if (Boss.bodyindex<1)
                     {
                         GameObject.Destroy(transform.parent.gameObject);
-                        GameController.Instance.enemyList.Remove(GetComponent<Boss>());
+                        GameController.Instance.enemyList.Remove(Boss);
                     }
                     else
                     {

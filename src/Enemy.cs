@@ -40,6 +40,11 @@ public class Enemy : PlayerBase
         speed = dREnemy.RunSpeed;
         hpText.gameObject.SetActive(true);
         transform.Find("Shadow").gameObject.SetActive(true);
+        // Places the enemy on a circle of radius 6 around the player at a random whole-degree
+        // angle; 0.017453292 converts degrees to radians.
+        int r= UnityEngine.Random.Range(0, 360);
+        Vector3 vonter = Player.Instance.transform.position;
+        transform.position= new Vector3(vonter.x+ 6*Mathf.Cos(r*0.017453292f),vonter.y + 6 * Mathf.Sin(r * 0.017453292f),0);
         // The direction is fixed at spawn and only re-aimed on hitting a wall, so enemies do not
         // home in continuously.
         target = Player.Instance.transform.position - transform.position;
@@ -47,12 +52,6 @@ public class Enemy : PlayerBase
         enemy.Initialize(true, false);
         PlayAnim("run");
         GetComponent<PolygonCollider2D>().enabled = true;
-
-        // Places the enemy on a circle of radius 6 around the player at a random whole-degree
-        // angle; 0.017453292 converts degrees to radians.
-        int r= UnityEngine.Random.Range(0, 360);
-        Vector3 vonter = Player.Instance.transform.position;
-        transform.position= new Vector3(vonter.x+ 6*Mathf.Cos(r*0.017453292f),vonter.y + 6 * Mathf.Sin(r * 0.017453292f),0);
 
     }
     public override void Update()

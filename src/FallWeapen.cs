@@ -11,10 +11,11 @@ public class FallWeapen : MonoBehaviour
     }
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.tag== "Knife")
+        if (collision.tag== "Knife" && isXiFu)
         {
             // Pickup flies to the player, plays the add animation, then adds one blade capped at
-            // 9.
+            // 9. Only the first blade's touch picks it up.
+            isXiFu = false;
             transform.DOMove(Player.Instance.transform.position, 0.5f, false).SetEase(Ease.Linear).OnComplete(()=> {
                 Player.Instance.addWeapen.gameObject.SetActive(true);
                 Player.Instance.addWeapen.state.SetAnimation(0,"animation",false).Complete+= delegate

@@ -17,6 +17,10 @@ public class GameController : MonoBehaviour
     List<int> EmyBornTimeList = new List<int>();
     
     float curEmyBornTime;
+    /// <summary>
+    /// Spawns whose enemy is still loading and not yet in enemyList.
+    /// </summary>
+    int emyLoadingCount;
 
     /// <summary>
     /// 生成敌人CD
@@ -41,8 +45,8 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// The level ends only after every scheduled spawn has happened and every enemy, including
-    /// pending deaths, is gone.
+    /// The level ends only after every scheduled spawn has happened and loaded, and every enemy,
+    /// including pending deaths, is gone.
     /// </summary>
     void Update()
     {
@@ -51,7 +55,7 @@ public class GameController : MonoBehaviour
             return;
         }
         BornEnemy_Update();
-        if (EmyBornTimeList.Count == 0 &&enemyList.Count == 0)
+        if (EmyBornTimeList.Count == 0 && emyLoadingCount == 0 &&enemyList.Count == 0)
         {
             if (isBoss)
             {
@@ -121,8 +125,10 @@ public class GameController : MonoBehaviour
             var enemydCfg = GameEntry.DataTable.GetEnemyCfg(groupEmyIds[r]);
             // Spawning is async, so an enemy joins enemyList only when loading finishes; several
             // spawns can be in flight.
+            emyLoadingCount++;
             GameEntry.MyObjectPool.Spawn_Async($"Enemy{groupEmyIds[r]}", AssetUtility.GetEntityAsset($"Enemy{groupEmyIds[r]}"), (obj, isFirst) =>
             {
+                emyLoadingCount--;
                 var enemy = obj.GetOrAddComponent<Enemy>();
                 enemy.InitData(enemydCfg);
                 enemyList.Add(enemy);

@@ -30,6 +30,7 @@ namespace FenriNex
             // Seeding the queue with the player position gives targetPos[0] a value before the
             // first tracking sample arrives.
             target = Player.Instance.transform.position;
+            i = 0;
             targetPos.Add(Player.Instance.transform.position);
             GameObject go = GameObject.Find(string.Format("body{0}", bodyindex));
             go.tag = "boss";
@@ -53,8 +54,16 @@ namespace FenriNex
                 Move();
                 return;
             }
-            MoveTo();
-            transform.eulerAngles = LookTargetAngle(transform, targetPos[0]);
+            // The queue is empty from reaching its last point until the next sample; the head
+            // then waits where it is.
+            if (targetPos.Count > 0)
+            {
+                MoveTo();
+            }
+            if (targetPos.Count > 0)
+            {
+                transform.eulerAngles = LookTargetAngle(transform, targetPos[0]);
+            }
             Move();
         }
 
@@ -120,9 +129,9 @@ namespace FenriNex
 
         public void MoveOver(Vector3[] m_Path)
         {
-            // i is shared state and advances once per call, so MoveOver must run exactly once for
-            // each waypoint reached.
-            i++;
+            // i is shared state and advances once per call, up to the last waypoint, so MoveOver
+            // must run exactly once for each waypoint reached.
+            i = Mathf.Min(i + 1, m_Path.Length - 1);
             transform.eulerAngles = LookTargetAngle(transform, m_Path[i]);
         }
 

@@ -68,6 +68,8 @@ namespace Game.Tests
             Assert.True(TestGame.RunUntil(() => game.enemyList.Count == 10, 4f));
             Engine.Run(1f);
             Assert.Equal(10, game.enemyList.Count);
+            // Each has run from its place on the circle of 6 toward the hero (who walks on).
+            Assert.All(game.enemyList, e => Assert.InRange(Vector3.Distance(e.transform.position, Player.Instance.transform.position), 0f, 6f));
 
             int kills = 0;
             var ids = new HashSet<int>();
@@ -158,6 +160,14 @@ namespace Game.Tests
             Engine.Run(1f);
             Assert.Contains("GameLoseForm/CountDown/Time  \"2\"", Engine.Screen());
 
+            // With no network the ad fails: no revival, the countdown goes on.
+            TestGame.LoseNetwork();
+            TestGame.Click("GameLoseForm/Reborn");
+            Engine.Step();
+            Assert.Equal(GameState.Stop, game.stateNow);
+            Assert.True(TestGame.IsOpen("GameLoseForm"));
+            GameEntry.BuiltinData.BuildInfo.ApiUrl = TestGame.Server.BaseUrl + "api/";
+
             TestGame.Click("GameLoseForm/Reborn");
             Assert.True(TestGame.RunUntil(() => !TestGame.IsOpen("GameLoseForm"), 5f));
             Assert.True(Player.Instance.isWuDi);
@@ -211,8 +221,8 @@ namespace Game.Tests
             Assert.Equal(new[] { "body6", "body5", "body4", "body3", "body2", "body1" }, deaths);
             Assert.True(boss == null);
             Assert.Equal(6, SettingUtility.GetLevelCurrent());
-            // Only the known fault left alone: Boss indexes its empty targetPos once the head reaches a still hero.
-            Assert.All(log.Errors, e => Assert.Contains("ArgumentOutOfRangeException", e));
+            // The head waits at a still hero's last position.
+            Assert.Empty(log.Errors);
         }
 
         [Fact]
