@@ -16,6 +16,11 @@ namespace FenriNex
         /// </summary>
         private int[] angle = {0,60,120,180,240,300,360};
         bool isShow = false;
+        /// <summary>
+        /// The upgrade icons' bobbing, made on each open and ended on close.
+        /// </summary>
+        private Sequence knifeLvUpTween;
+        private Sequence playerLvUpTween;
         public static MenuForm Instance { get; private set; }
         public DRWeapen WeaponCfg { get; private set; }
         public DRPlayer PlayerCfg { get; private set; }
@@ -74,8 +79,8 @@ namespace FenriNex
             start.GetComponent<Button>().interactable = true;
             // Each icon bobs 20 units up over one second and back, looping forever (-1 loops,
             // yoyo).
-            DOTween.Sequence().Append(knifeLvUpIcon.DOLocalMoveY(knifeLvUpIcon.localPosition.y + 20, 1f).SetEase(Ease.Linear)).SetLoops(-1, LoopType.Yoyo);
-            DOTween.Sequence().Append(playerLvUpIcon.DOLocalMoveY(playerLvUpIcon.localPosition.y + 20, 1f).SetEase(Ease.Linear)).SetLoops(-1, LoopType.Yoyo);
+            knifeLvUpTween = DOTween.Sequence().Append(knifeLvUpIcon.DOLocalMoveY(knifeLvUpIcon.localPosition.y + 20, 1f).SetEase(Ease.Linear)).SetLoops(-1, LoopType.Yoyo);
+            playerLvUpTween = DOTween.Sequence().Append(playerLvUpIcon.DOLocalMoveY(playerLvUpIcon.localPosition.y + 20, 1f).SetEase(Ease.Linear)).SetLoops(-1, LoopType.Yoyo);
 
             for (int i = 0; i < waiquan.Length; i++)
             {
@@ -93,6 +98,16 @@ namespace FenriNex
             }
             RefreshUI();
             SetLevelUI();
+        }
+
+        protected override void OnClose(bool isShutdown, object userData)
+        {
+            // The icons go back to where they started bobbing, so the next open starts there too.
+            knifeLvUpTween.Rewind();
+            knifeLvUpTween.Kill();
+            playerLvUpTween.Rewind();
+            playerLvUpTween.Kill();
+            base.OnClose(isShutdown, userData);
         }
 
         /// <summary>

@@ -70,6 +70,7 @@ namespace FenriNex
         }
 
         public void ReloadScene() {
+            OnLeave(m_ProcedureOwner, false);
             OnEnter(m_ProcedureOwner);
         }
 

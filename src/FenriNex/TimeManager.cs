@@ -86,7 +86,9 @@ namespace FenriNex
 		{
 			if ((int)(DateTime.Now - timeunit).TotalSeconds > 0)
 			{
-				Vim = Vim + ((int)(DateTime.Now - timeunit).TotalSeconds / addvimwaittime);
+				// timeunit is when the next unit was due, so that unit is granted too; the units
+				// earned while closed stop at vimmax, and stamina already above it is kept.
+				Vim = Mathf.Max(Vim, Mathf.Min(vimmax, Vim + 1 + ((int)(DateTime.Now - timeunit).TotalSeconds / addvimwaittime)));
 				if (Vim < vimmax)
 				{
 					timeisgo = (int)(DateTime.Now - timeunit).TotalSeconds % addvimwaittime;

@@ -58,9 +58,9 @@ namespace FenriNex
         /// </summary>
         public static Coroutine DelayAction_ByCo(this MonoBehaviour target, Action action, float delayTime)
         {
-            // Returns null without running the action when the object is inactive, because
-            // coroutines cannot start on an inactive object.
-            if (!target.gameObject.activeSelf)
+            // Returns null without running the action when the object or a parent is inactive,
+            // because coroutines cannot start on an inactive object.
+            if (!target.gameObject.activeInHierarchy)
             {
                 return null;
             }
@@ -140,7 +140,7 @@ namespace FenriNex
         public static void DestroyAllChildren(Transform trans, bool includeSelf = false)
         {
             // The list includes `trans` itself and all descendants, including inactive ones.
-            var array = trans.GetComponentsInChildren<Transform>();
+            var array = trans.GetComponentsInChildren<Transform>(true);
             for (int i = 0; i < array.Length; i++)
             {
                 if (!includeSelf && array[i] == trans)

@@ -134,6 +134,22 @@ namespace DG.Tweening
             return DOTween.ForTarget(target, t => t.isKilled = true);
         }
 
+        /// <summary>
+        /// Puts a started tween back at its start values.
+        /// </summary>
+        public static void Rewind(this Tween t)
+        {
+            if (t.started)
+            {
+                t.Goto(0f);
+            }
+        }
+
+        public static void Kill(this Tween t)
+        {
+            t.isKilled = true;
+        }
+
         public static int DOPause(this Component target)
         {
             return DOTween.ForTarget(target, t => t.isPlaying = false);

@@ -23,10 +23,10 @@ namespace UnityEngine
             return m_GameObject.GetComponent<T>();
         }
 
-        public T[] GetComponentsInChildren<T>()
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> list = new List<T>();
-            GameObject.Collect(m_GameObject, typeof(T), false, list);
+            GameObject.Collect(m_GameObject, typeof(T), includeInactive, list);
             return list.ToArray();
         }
 

@@ -54,11 +54,11 @@ namespace Game.Tests
                 SettingUtility.SetLevelCurrent(3);
                 SettingUtility.SetPlayerLevel(1, 2);
                 SettingUtility.SetSignLastDay(DateTime.Now.ToString());
-                // The next point was due 630 s ago: 5 points and 30 s of the 6th earned while closed.
+                // The next point was due 630 s ago: that point, 5 more and 30 s of the next earned while closed.
                 TimeManager.Main.timeunit = DateTime.Now.AddSeconds(-630);
             });
             Assert.Equal("150", Text("MenuForm/Top/Coin"));
-            Assert.Equal("55/ 60", Text("MenuForm/Top/Stamina"));
+            Assert.Equal("56/ 60", Text("MenuForm/Top/Stamina"));
             Assert.InRange(TimeSpan.ParseExact(Text("MenuForm/Top/StaminaTime"), @"mm\:ss", null).TotalSeconds, 85, 90);
             Assert.Equal(new[] { "5", "4", "3", "2", "1" }, new[] { 1, 2, 3, 4, 5 }.Select(i => Text("MenuForm/Levels/L" + i + "/Text")));
             Assert.NotNull(Line("MenuForm/Knife/Button/CanUp"));
@@ -184,6 +184,12 @@ namespace Game.Tests
             TimeManager.Main.timeunit = DateTime.Now.AddSeconds(-1);
             Engine.Run(0.1f);
             Assert.Equal(60, SettingUtility.GetUserPhysical());
+
+            // Points earned while closed stop there too; stamina already above is kept.
+            StartAgainAfter(() => { SettingUtility.SetUserPhysical(50); TimeManager.Main.timeunit = DateTime.Now.AddHours(-3); });
+            Assert.Equal(60, SettingUtility.GetUserPhysical());
+            StartAgainAfter(() => { SettingUtility.SetUserPhysical(80); TimeManager.Main.timeunit = DateTime.Now.AddHours(-3); });
+            Assert.Equal(80, SettingUtility.GetUserPhysical());
         }
     }
 }

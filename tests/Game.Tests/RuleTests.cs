@@ -112,7 +112,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void UtilsHashSplitJoinPickShuffleAndReadVersions()
+        public void UtilsHashSplitJoinPickShuffleReadVersionsAndClearChildren()
         {
             Assert.Equal("d41d8cd98f00b204e9800998ecf8427e", Utils.Md5(""));
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", Utils.Md5("abc"));
@@ -148,6 +148,18 @@ namespace Game.Tests
             Assert.Equal(110, "1.10".ToVersionCode());
             Assert.Equal(110, "11.0".ToVersionCode());
             Assert.Throws<FormatException>(() => "1.2.b".ToVersionCode());
+
+            // Inactive children go too; the parent stays.
+            Engine.Reset();
+            Transform parent = new GameObject("Parent").transform;
+            new GameObject("Shown").transform.SetParent(parent);
+            GameObject hidden = new GameObject("Hidden");
+            hidden.transform.SetParent(parent);
+            hidden.SetActive(false);
+            Utils.DestroyAllChildren(parent);
+            Engine.Step();
+            Assert.Equal(0, parent.childCount);
+            Assert.True(parent != null);
         }
     }
 }
