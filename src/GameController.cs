@@ -122,7 +122,7 @@ public class GameController : MonoBehaviour
         {
             int r= Random.Range(0, groupEmyIds.Length);
             EmyBornTimeList.RemoveAt(0);
-            var enemydCfg = GameEntry.DataTable.GetEnemyCfg(groupEmyIds[r]);
+            var enemyCfg = GameEntry.DataTable.GetEnemyCfg(groupEmyIds[r]);
             // Spawning is async, so an enemy joins enemyList only when loading finishes; several
             // spawns can be in flight.
             emyLoadingCount++;
@@ -130,7 +130,7 @@ public class GameController : MonoBehaviour
             {
                 emyLoadingCount--;
                 var enemy = obj.GetOrAddComponent<Enemy>();
-                enemy.InitData(enemydCfg);
+                enemy.InitData(enemyCfg);
                 enemyList.Add(enemy);
             });
 

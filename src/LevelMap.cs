@@ -20,12 +20,12 @@ public class LevelMap : MonoBehaviour
     /// </summary>
     public void RefreshUI()
     {
-        // Counts in step with i, so ij always equals i here.
-        var ij = 0;
+        // Counts in step with i, so levelId always equals i here.
+        var levelId = 0;
         CurrentLevel = SettingUtility.GetLevelCurrent();
         for (int i = 1; i <= scrollContentTrans.childCount; i++)
         {
-            ij +=1;
+            levelId +=1;
             scrollContentTrans.GetChild(i - 1).Find("Text").GetComponent<Text>().text = i.ToString();
             scrollContentTrans.GetChild(i - 1).GetChild(1).GetComponent<Button>().onClick.RemoveAllListeners();
             if (i < CurrentLevel)
@@ -33,18 +33,18 @@ public class LevelMap : MonoBehaviour
                 scrollContentTrans.GetChild(i - 1).GetChild(1).gameObject.SetActive(true);
                 // Copied into a local so each listener keeps its own level number instead of the
                 // shared loop variable.
-                int clickLevel = ij;
+                int clickLevel = levelId;
                 scrollContentTrans.GetChild(i - 1).GetChild(1).GetComponent<Button>().onClick.AddListener(
                     () => { EnterFightLevel(clickLevel); });
             }
-            else if (ij == CurrentLevel)
+            else if (levelId == CurrentLevel)
             {
                 scrollContentTrans.GetChild(i - 1).GetChild(1).gameObject.SetActive(true);
                 scrollContentTrans.GetChild(i - 1).GetChild(3).gameObject.SetActive(true);
                 scrollContentTrans.GetChild(i - 1).GetChild(0).GetComponent<Image>().color =
                     new Color(0, 0, 0, 0.5f);
                 scrollContentTrans.GetChild(i - 1).Find("player").gameObject.SetActive(true);
-                int clickLevel = ij;
+                int clickLevel = levelId;
                 scrollContentTrans.GetChild(i - 1).GetChild(1).GetComponent<Button>().onClick.AddListener(
                     () => { EnterFightLevel(clickLevel); });
             }

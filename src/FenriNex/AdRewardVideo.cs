@@ -104,9 +104,9 @@ namespace FenriNex
                     return;
                 }
             }
-            catch (Exception oe)
+            catch (Exception ex)
             {
-                Log.Error(oe.ToString());
+                Log.Error(ex.ToString());
             }
             // Reached on a nonzero Result, an empty AdList or a parse exception.
             Utils.ShowMsg("视频获取失败，请稍后再试", 1f);

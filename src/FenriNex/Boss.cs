@@ -17,7 +17,7 @@ namespace FenriNex
         private Vector3 target;
         [SerializeField]
         private Transform[] childs;
-        private int i = 0;
+        private int pathIndex = 0;
         private List<Vector3> targetPos = new List<Vector3>();
 
         /// <summary>
@@ -30,7 +30,7 @@ namespace FenriNex
             // Seeding the queue with the player position gives targetPos[0] a value before the
             // first tracking sample arrives.
             target = Player.Instance.transform.position;
-            i = 0;
+            pathIndex = 0;
             targetPos.Add(Player.Instance.transform.position);
             GameObject go = GameObject.Find(string.Format("body{0}", bodyindex));
             go.tag = "boss";
@@ -108,10 +108,10 @@ namespace FenriNex
         /// </summary>
         public Vector3 LookTargetAngle(Transform playerTrans, Vector3 targetPos)
         {
-            float x = targetPos.x - playerTrans.transform.position.x;
-            float y = Mathf.Atan2(targetPos.y - playerTrans.transform.position.y, x) * 180 / Mathf.PI - 90;
+            float offsetPosX = targetPos.x - playerTrans.transform.position.x;
+            float angle = Mathf.Atan2(targetPos.y - playerTrans.transform.position.y, offsetPosX) * 180 / Mathf.PI - 90;
             float targetZ = playerTrans.eulerAngles.z;
-            float dis_angle = y - targetZ;
+            float dis_angle = angle - targetZ;
             if (dis_angle > 180)
                 dis_angle -= 360;
             return new Vector3(0, 0, Mathf.LerpAngle(playerTrans.eulerAngles.z, playerTrans.eulerAngles.z + (dis_angle) + 180, Time.deltaTime * 4));
@@ -127,12 +127,12 @@ namespace FenriNex
 
         }
 
-        public void MoveOver(Vector3[] m_Path)
+        public void MoveOver(Vector3[] path)
         {
-            // i is shared state and advances once per call, up to the last waypoint, so MoveOver
-            // must run exactly once for each waypoint reached.
-            i = Mathf.Min(i + 1, m_Path.Length - 1);
-            transform.eulerAngles = LookTargetAngle(transform, m_Path[i]);
+            // pathIndex is shared state and advances once per call, up to the last waypoint, so
+            // MoveOver must run exactly once for each waypoint reached.
+            pathIndex = Mathf.Min(pathIndex + 1, path.Length - 1);
+            transform.eulerAngles = LookTargetAngle(transform, path[pathIndex]);
         }
 
         private void BossComeOut()

@@ -131,14 +131,14 @@ namespace FenriNex
                     {
                         if (item.Supports(NetworkInterfaceComponent.IPv4))
                         {
-                            var vv = item.GetIPProperties().UnicastAddresses;
-                            if (vv.Count > 0)
+                            var unicastAddresses = item.GetIPProperties().UnicastAddresses;
+                            if (unicastAddresses.Count > 0)
                             {
-                                foreach (UnicastIPAddressInformation v in vv)
+                                foreach (UnicastIPAddressInformation addressInfo in unicastAddresses)
                                 {
-                                    if (v.Address.AddressFamily == AddressFamily.InterNetwork)
+                                    if (addressInfo.Address.AddressFamily == AddressFamily.InterNetwork)
                                     {
-                                        _ip = v.Address.ToString();
+                                        _ip = addressInfo.Address.ToString();
                                     }
                                 }
                             }

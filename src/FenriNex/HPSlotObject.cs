@@ -7,9 +7,9 @@ namespace FenriNex
     {
         public static HPSlotObject Create(object target)
         {
-            HPSlotObject headObject = GameFramework.ReferencePool.Acquire<HPSlotObject>();
-            headObject.Initialize(target);
-            return headObject;
+            HPSlotObject hpSlotObject = GameFramework.ReferencePool.Acquire<HPSlotObject>();
+            hpSlotObject.Initialize(target);
+            return hpSlotObject;
         }
 
         /// <summary>

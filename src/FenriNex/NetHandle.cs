@@ -34,7 +34,7 @@ namespace FenriNex
         /// <summary>
         /// Sends only the values given; the others stay as the server keeps them.
         /// </summary>
-        public static void ChangeUseInfo(object userData, int? userStar = null, string nickName = null, int? headId = null)
+        public static void ChangeUserInfo(object userData, int? userStar = null, string nickName = null, int? headId = null)
         {
             JsonData body = NewBody();
             if (userStar.HasValue)

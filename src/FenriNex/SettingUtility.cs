@@ -77,14 +77,14 @@ namespace FenriNex
             // The list grows to at least `level` entries. Gaps are padded with 0 and the target
             // slot gets `star`. For example, "3,2" with level 4 and star 1 becomes "3,2,0,1".
             System.Collections.Generic.List<int> levelStars = Utils.String2IntList(GameEntry.Setting.GetString(Constant.Setting.LevelStars, "0"), ',');
-            int Count = levelStars.Count;
+            int storedCount = levelStars.Count;
             // Loop length is the larger of the stored count and the requested level, so existing
             // entries beyond `level` are kept.
-            int Count2 = Count > level ? Count : level;
+            int newCount = storedCount > level ? storedCount : level;
             System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
-            for (int i = 0; i < Count2; i++)
+            for (int i = 0; i < newCount; i++)
             {
-                if (i < Count)
+                if (i < storedCount)
                 {
                     if (i + 1 == level)
                     {
@@ -125,20 +125,20 @@ namespace FenriNex
             GameEntry.Setting.Save();
             if (saveToServer)
             {
-                NetHandle.ChangeUseInfo(null, userStar);
+                NetHandle.ChangeUserInfo(null, userStar);
             }
         }
         /// <summary>
         /// Overwrites the star total rather than adding to it. It is pushed to the server under the
         /// same flag as AddUserStar.
         /// </summary>
-        public static void SetUserStart(int userStar, bool saveToServer = true)
+        public static void SetUserStar(int userStar, bool saveToServer = true)
         {
             GameEntry.Setting.SetInt(Constant.Setting.UserStar, userStar);
             GameEntry.Setting.Save();
             if (saveToServer)
             {
-                NetHandle.ChangeUseInfo(null, userStar);
+                NetHandle.ChangeUserInfo(null, userStar);
             }
         }
         public static int GetUserWeapenTurns()
@@ -190,7 +190,7 @@ namespace FenriNex
             GameEntry.Setting.Save();
             if (saveToServer)
             {
-                NetHandle.ChangeUseInfo(null, null, nickName);
+                NetHandle.ChangeUserInfo(null, null, nickName);
             }
         }
         public static int GetHeadId()
@@ -203,7 +203,7 @@ namespace FenriNex
             GameEntry.Setting.Save();
             if (saveToServer)
             {
-                NetHandle.ChangeUseInfo(null, null, null, headId);
+                NetHandle.ChangeUserInfo(null, null, null, headId);
             }
         }
         /// <summary>
@@ -309,9 +309,9 @@ namespace FenriNex
         {
             return GameEntry.Setting.GetInt(Constant.Setting.PlayerEquip, 1);
         }
-        public static void SetEquipPlayer(int type)
+        public static void SetEquipPlayer(int playerId)
         {
-            GameEntry.Setting.SetInt(Constant.Setting.PlayerEquip, type);
+            GameEntry.Setting.SetInt(Constant.Setting.PlayerEquip, playerId);
             GameEntry.Setting.Save();
         }
         /// <summary>

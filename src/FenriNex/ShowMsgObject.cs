@@ -4,9 +4,9 @@ using UnityEngine;
 namespace FenriNex {
     public class ShowMsgObject : ObjectBase {
         public static ShowMsgObject Create(object target) {
-            ShowMsgObject ShowMsgObject = GameFramework.ReferencePool.Acquire<ShowMsgObject>();
-            ShowMsgObject.Initialize(target);
-            return ShowMsgObject;
+            ShowMsgObject showMsgObject = GameFramework.ReferencePool.Acquire<ShowMsgObject>();
+            showMsgObject.Initialize(target);
+            return showMsgObject;
         }
 
         /// <summary>

@@ -76,8 +76,8 @@ namespace FenriNex
         }
         public static void ChangeScene(SceneId sceneId)
         {
-            var procudeChangeScene = (ProcedureBase)GameEntry.Procedure.CurrentProcedure;
-            procudeChangeScene.ChangeSceneProcedure(procudeChangeScene.m_ProcedureOwner, sceneId);
+            var currentProcedure = (ProcedureBase)GameEntry.Procedure.CurrentProcedure;
+            currentProcedure.ChangeSceneProcedure(currentProcedure.m_ProcedureOwner, sceneId);
         }
         public static void ReloadScene()
         {
