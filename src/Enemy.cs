@@ -41,10 +41,10 @@ public class Enemy : PlayerBase
         hpText.gameObject.SetActive(true);
         transform.Find("Shadow").gameObject.SetActive(true);
         // Places the enemy on a circle of radius 6 around the player at a random whole-degree
-        // angle; 0.017453292 converts degrees to radians.
+        // angle.
         int r= UnityEngine.Random.Range(0, 360);
         Vector3 center = Player.Instance.transform.position;
-        transform.position= new Vector3(center.x+ 6*Mathf.Cos(r*0.017453292f),center.y + 6 * Mathf.Sin(r * 0.017453292f),0);
+        transform.position= new Vector3(center.x+ 6*Mathf.Cos(r*Mathf.Deg2Rad),center.y + 6 * Mathf.Sin(r * Mathf.Deg2Rad),0);
         // The direction is fixed at spawn and only re-aimed on hitting a wall, so enemies do not
         // home in continuously.
         target = Player.Instance.transform.position - transform.position;

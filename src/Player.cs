@@ -57,9 +57,9 @@ public class Player : PlayerBase
         {
             if (index <= weapenNum - 1)
             {
-                waiquan[index].localPosition = new Vector3(1.7f * Mathf.Cos(i * 0.017453292f), 1.7f * Mathf.Sin(i * 0.017453292f), 0);
+                waiquan[index].localPosition = new Vector3(1.7f * Mathf.Cos(i * Mathf.Deg2Rad), 1.7f * Mathf.Sin(i * Mathf.Deg2Rad), 0);
                 waiquan[index].gameObject.SetActive(true);
-                zhongquan[index].localPosition = new Vector3(1.5f * Mathf.Cos(i * 0.017453292f), 1.5f * Mathf.Sin(i * 0.017453292f), 0);
+                zhongquan[index].localPosition = new Vector3(1.5f * Mathf.Cos(i * Mathf.Deg2Rad), 1.5f * Mathf.Sin(i * Mathf.Deg2Rad), 0);
                 zhongquan[index].gameObject.SetActive(true);
                 ResourceUtility.SetSprite_Async(waiquan[index].GetComponent< SpriteRenderer>(), AssetUtility.GetUISpriteAsset("Weapon/" + WeaponCfg.AssetName)); 
                 ResourceUtility.SetSprite_Async(zhongquan[index].GetComponent<SpriteRenderer>(), AssetUtility.GetUISpriteAsset("Weapon/" + WeaponCfg.AssetName));

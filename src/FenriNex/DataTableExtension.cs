@@ -46,8 +46,7 @@ namespace FenriNex
             }
 
             string name = splitNames.Length > 1 ? splitNames[1] : null;
-            // 100 is the load priority passed to ReadData.
-            dataTableComponent.CreateDataTable(dataRowType, name).ReadData(dataTableAssetName, 100, userData);
+            dataTableComponent.CreateDataTable(dataRowType, name).ReadData(dataTableAssetName, Constant.AssetPriority.DataTableAsset, userData);
         }
 
         /// <summary>

@@ -92,15 +92,15 @@ namespace FenriNex
                 {
                     case RuntimePlatform.WindowsEditor:
                     case RuntimePlatform.WindowsPlayer:
-                        return "Windows";
+                        return Constant.Config.Platform_Windows;
                     case RuntimePlatform.OSXEditor:
                     case RuntimePlatform.OSXPlayer:
                     case RuntimePlatform.IPhonePlayer:
-                        return "IOS";
+                        return Constant.Config.Platform_IOS;
                     case RuntimePlatform.Android:
-                        return "Android";
+                        return Constant.Config.Platform_Android;
                     default:
-                        return "Unknow";
+                        return Constant.Config.Platform_Unknow;
                 }
             }
         }
@@ -202,7 +202,7 @@ namespace FenriNex
                 // access.
                 if (m_PlayerScale == 0)
                 {
-                    m_PlayerScale = GameEntry.Config.GetFloat("PlayerScale");
+                    m_PlayerScale = GameEntry.Config.GetFloat(Constant.Config.PlayerScale);
                 }
                 return m_PlayerScale;
             }

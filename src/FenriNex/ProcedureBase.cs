@@ -15,7 +15,7 @@ namespace FenriNex
             m_ProcedureOwner = procedureOwner;
         }
         public void ChangeSceneProcedure(IFsm<IProcedureManager> procedureOwner, SceneId sceneId) {
-            procedureOwner.SetData<VarInt32>("ProcedureData.NextSceneId", (int)sceneId);
+            procedureOwner.SetData<VarInt32>(Constant.ProcedureData.NextSceneId, (int)sceneId);
             ChangeState<ProcedureChangeScene>(procedureOwner);
         }
         

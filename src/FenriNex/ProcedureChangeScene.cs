@@ -20,7 +20,7 @@ namespace FenriNex
         {
             base.OnEnter(procedureOwner);
 
-            int sceneId = procedureOwner.GetData<VarInt32>("ProcedureData.NextSceneId");
+            int sceneId = procedureOwner.GetData<VarInt32>(Constant.ProcedureData.NextSceneId);
             DRScene drScene = GameEntry.DataTable.GetDataTable<DRScene>().GetDataRow(sceneId);
             if (drScene == null)
             {
@@ -66,7 +66,7 @@ namespace FenriNex
                 loadingForm = Object.Instantiate(GameEntry.BuiltinData.UpdateResourceFormTemplate);
                 loadingForm.SetProgress(0f, "Loading..  0%");
             }
-            GameEntry.Scene.LoadScene(loadSceneAssetName, 0, this);
+            GameEntry.Scene.LoadScene(loadSceneAssetName, Constant.AssetPriority.SceneAsset, this);
         }
 
         public void ReloadScene() {
@@ -109,7 +109,7 @@ namespace FenriNex
                 loadingForm.SetProgress(1f, "Loading..  100%");
             }
 
-            int sceneId = m_ProcedureOwner.GetData<VarInt32>("ProcedureData.NextSceneId");
+            int sceneId = m_ProcedureOwner.GetData<VarInt32>(Constant.ProcedureData.NextSceneId);
             if (sceneId == (int)SceneId.Menu) {
                 ChangeState<ProcedureMenu>(m_ProcedureOwner);
                 return;

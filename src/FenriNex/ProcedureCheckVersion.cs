@@ -76,7 +76,7 @@ namespace FenriNex {
                 updateAppForm.Show("游戏已更新，\n前往正规渠道下载", new VersionInfo()
                     {
                         ForceUpdateGameType = 0,
-                        ForceUpdateGameUri = Globe.PlatformType == "IOS"? GameEntry.BuiltinData.BuildInfo.IOSAppUrl:GameEntry.BuiltinData.BuildInfo.AndroidAppUrl
+                        ForceUpdateGameUri = Globe.PlatformType == Constant.Config.Platform_IOS? GameEntry.BuiltinData.BuildInfo.IOSAppUrl:GameEntry.BuiltinData.BuildInfo.AndroidAppUrl
                     });
                 return;
             }
