@@ -37,9 +37,7 @@ public class GameLoseForm : UGuiForm
 
     public void Reborn()
     {
-        AdRewardVideo adRewardVideo;
-        adRewardVideo = new AdRewardVideo();
-        adRewardVideo.LoadAndPlay(Globe.UserId, "reward1", delegate (bool isSuccess)
+        new AdRewardVideo().LoadAndPlay(Globe.UserId, "reward1", delegate (bool isSuccess)
         {
             // Only a completed ad revives; otherwise the countdown goes on.
             if (!isSuccess)

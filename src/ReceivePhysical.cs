@@ -10,11 +10,9 @@ public class ReceivePhysical : MonoBehaviour
 
     public void Receive()
     {
-        AdRewardVideo adRewardVideo;
-        adRewardVideo = new AdRewardVideo();
         // Adds 20 stamina when the ad completes. The label always shows a fixed "/ 60" after the
         // value.
-        adRewardVideo.LoadAndPlay(Globe.UserId, "reward1", delegate (bool isSuccess)
+        new AdRewardVideo().LoadAndPlay(Globe.UserId, "reward1", delegate (bool isSuccess)
         {
             if (!isSuccess)
             {

@@ -104,7 +104,7 @@ namespace FenriNex
             }
             else
             {
-                item = Object.Instantiate(m_HeadPrefab) as UIItemBase;
+                item = Object.Instantiate(m_HeadPrefab);
                 HeadObjectPool.Register(HeadObject.Create(item), true);
             }
 
@@ -153,7 +153,7 @@ namespace FenriNex
             }
             else
             {
-                item = Object.Instantiate(m_HPSlotPrefab) as UIItemBase;
+                item = Object.Instantiate(m_HPSlotPrefab);
                 HPSlotObjectPool.Register(HPSlotObject.Create(item), true);
             }
 
